@@ -1,0 +1,37 @@
+using UnityEngine;
+using System.Collections;
+
+[RequireComponent(typeof(ParticleSystem))]
+public class CFX_AutoDestructShuriken : MonoBehaviour
+{
+
+    public bool OnlyDeactivate;
+
+    void OnEnable()
+    {
+        StartCoroutine("CheckIfAlive");
+    }
+
+    /// <summary>
+    /// Polls every half second instead of every frame. IsAlive(true) also counts child particle
+    /// systems, so the object stays until all of them have finished.
+    /// </summary>
+    IEnumerator CheckIfAlive()
+    {
+        while (true)
+        {
+            yield return new WaitForSeconds(0.5f);
+            if (!GetComponent<ParticleSystem>().IsAlive(true))
+            {
+                if (OnlyDeactivate)
+                {
+                    this.gameObject.SetActive(false);
+                }
+                else
+                    GameObject.Destroy(gameObject);
+                break;
+            }
+        }
+    }
+
+}

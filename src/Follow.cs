@@ -1,0 +1,20 @@
+using UnityEngine;
+
+/// <summary>
+/// Also runs in the editor. LateUpdate applies the offset after every Update that frame.
+/// </summary>
+[ExecuteInEditMode]
+public class Follow : MonoBehaviour
+{
+	private void LateUpdate()
+	{
+		if (this.target)
+		{
+			base.transform.position = this.target.position + this.offset;
+		}
+	}
+
+	public Transform target;
+
+	public Vector3 offset;
+}

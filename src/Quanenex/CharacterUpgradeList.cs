@@ -1,0 +1,37 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace Quanenex
+{
+
+	[Serializable]
+	public class CharacterUpgradeResourceItem
+	{
+		public int BattlePoinCost;
+
+		public int FrameCost;
+	}
+}
+namespace Quanenex
+{
+
+	/// <summary>
+	/// One entry per rank. Level holds BattlePoinCost and FrameCost for each level.
+	/// </summary>
+	[Serializable]
+	public class CharacterUpgradeResource
+	{
+		public CharacterRank Rank;
+
+		public List<CharacterUpgradeResourceItem> Level = new List<CharacterUpgradeResourceItem>();
+	}
+}
+namespace Quanenex
+{
+
+	public class CharacterUpgradeList : BaseClass
+	{
+		public List<CharacterUpgradeResource> CharacterUpgradeResources = new List<CharacterUpgradeResource>();
+	}
+}
