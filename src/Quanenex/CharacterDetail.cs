@@ -245,7 +245,7 @@ namespace Quanenex {
                 levelLabel.text = lvl + "/" + maxLevel;
                 labelFrame.text = GM.Resources.getCharacterFrameInventory (_CharacterID) + "/" + GM.Resources.getNextUpgradeFrame (stats.Rank, lvl);
                 upgradeButtonLabel.text = GM.Resources.getUpgradeBpCost (stats.Rank, lvl).ToString ();
-                buyFrameLabel.text = GM.Resources.getFrameCost (stats.Rank, GM.Resources.getCharacterInventoryFrameBuyTimes (stats.ID), MataUang).ToString ();
+                buyFrameLabel.text = GM.Resources.getFrameCost (stats.Rank, GM.Resources.getCharacterInventoryFrameBuyTimes (stats.ID), ref MataUang).ToString ();
                 frameBar.fillAmount = (float) GM.Resources.getCharacterFrameInventory (_CharacterID) / GM.Resources.getNextUpgradeFrame (stats.Rank, lvl);
 
                 iconBPFrame.SetActive (false);

@@ -13,7 +13,7 @@ namespace Quanenex
 		[Header("Value")]
 		public string ID;
 
-		public side Side;
+		public CharacterSide Side;
 
 		public CharacterType Type;
 

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using System.Linq;
 using System;
-using UI;
 
 namespace Quanenex
 {
@@ -421,7 +420,7 @@ namespace Quanenex
             return BpCost;
         }
 
-        public int getFrameCost(CharacterRank rank,int buyTimes,JenisMataUang mataUang)
+        public int getFrameCost(CharacterRank rank,int buyTimes,ref JenisMataUang mataUang)
         {
             int frameCost = 1;
             for (int i = 0; i < CharacterFrameResource.CharacterUpgradeResources.Count; i++)

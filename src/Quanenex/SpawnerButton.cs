@@ -49,7 +49,7 @@ namespace Quanenex
 			{
 				if(BM.BattleInven.gold >=  cr.CoinUsage)
 				{
-					if (GM.Resources.getCharacterJob(CharacterToSpawn) == JobType.Miner)
+					if (GM.Resources.getCharacterJob(CharacterToSpawn) == CharacterType.Miner)
 					{
 						if (BM.Spawn.curMinerHero >= BM.Spawn.maximumMinerHero)
 						{
@@ -99,7 +99,7 @@ namespace Quanenex
 			// The head of the queue restarts its countdown from full, whichever entry was removed.
 			BM.Spawn.progressTeams = false;
 
-			if (GM.Resources.getCharacterJob(CharacterToSpawn) == JobType.Miner)
+			if (GM.Resources.getCharacterJob(CharacterToSpawn) == CharacterType.Miner)
 			{
 				BM.Spawn.curMinerHero--;
 			}

@@ -86,7 +86,7 @@ namespace Quanenex
 			var minerID = string.Empty;
 			for (int u = 0; u < teamCard.Count; u++)
 			{
-				if(GM.Resources.getCharacterJob(teamCard[u]) == JobType.Miner)
+				if(GM.Resources.getCharacterJob(teamCard[u]) == CharacterType.Miner)
 					minerID = teamCard[u];
 			}
 			
@@ -115,7 +115,7 @@ namespace Quanenex
 			// Integer Random.Range excludes the upper bound, so any spawn point can be picked.
 			randomIndexHero = UnityEngine.Random.Range(0, this.spawnPos.Length);
 			GameObject _Karakter = GM.Resources.GetCharacter(characterID);
-			UnityEngine.Object.Instantiate<GameObject>(_Karakter, new Vector3(this.spawnPos[randomIndexHero].position.x, this.spawnPos[randomIndexHero].position.y, this.spawnPos[randomIndexHero].position.z), Quaternion.identity);
+			UnityEngine.Object.Instantiate<GameObject>(_Karakter, new Vector3(this.spawnPos[randomIndexHero].position.x, this.spawnPos[randomIndexHero].position.y, this.spawnPos[randomIndexHero].position.z), Quaternion.identity).GetComponent<CharacterBehavior>().isInitialized = true;
 		}
 
 		public void SpawnPasukanEnemy(string characterID)
@@ -129,7 +129,7 @@ namespace Quanenex
 			{
 				 _Karakter =GM.Resources.GetCharacter(characterID);
 			}
-			UnityEngine.Object.Instantiate<GameObject>(_Karakter, new Vector3(this.spawnPosEnemy[randomIndexEnemy].position.x, this.spawnPosEnemy[randomIndexEnemy].position.y, this.spawnPosEnemy[randomIndexEnemy].position.z), Quaternion.identity);
+			UnityEngine.Object.Instantiate<GameObject>(_Karakter, new Vector3(this.spawnPosEnemy[randomIndexEnemy].position.x, this.spawnPosEnemy[randomIndexEnemy].position.y, this.spawnPosEnemy[randomIndexEnemy].position.z), Quaternion.identity).GetComponent<CharacterBehavior>().isInitialized = true;
 		}
 		
 		/// <summary>

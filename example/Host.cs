@@ -1,0 +1,779 @@
+// The host does the Unity player's part and no more: it builds the build's three scenes from the
+// game's own components (as Unity loads the scene files), gives the serialized fields their values
+// (the Inspector's part, plus a small filler for the UI bits the code only needs to exist), loads the
+// game's assets from data/*.json, builds the character prefabs, and turns typed lines into player input.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Converters;
+using Newtonsoft.Json.Linq;
+using Quanenex;
+using UnityEngine;
+using UnityEngine.Rendering;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+namespace GameHost
+{
+    public static class Host
+    {
+        // ------------------------------------------------------------------ data (the assets)
+        static string dataDirOverride;
+
+        /// <summary>The folder holding characters.json: GAME_DATA_DIR, else the first data/ found
+        /// walking up from the program's folder or the current directory.</summary>
+        public static string DataDir
+        {
+            get
+            {
+                if (dataDirOverride != null) return dataDirOverride;
+                string env = Environment.GetEnvironmentVariable("GAME_DATA_DIR");
+                if (!string.IsNullOrEmpty(env)) return Path.GetFullPath(env);
+                foreach (string start in new[] { AppContext.BaseDirectory, Directory.GetCurrentDirectory() })
+                    for (DirectoryInfo d = new DirectoryInfo(start); d != null; d = d.Parent)
+                        if (File.Exists(Path.Combine(d.FullName, "data", "characters.json")))
+                            return Path.Combine(d.FullName, "data");
+                throw new DirectoryNotFoundException("no data/characters.json above " + AppContext.BaseDirectory);
+            }
+            set { dataDirOverride = value; }
+        }
+
+        static readonly JsonSerializer Json = JsonSerializer.Create(new JsonSerializerSettings
+        {
+            Converters = { new StringEnumConverter() },
+            MissingMemberHandling = MissingMemberHandling.Ignore,
+        });
+
+        static JToken Read(string file) { return JToken.Parse(File.ReadAllText(Path.Combine(DataDir, file))); }
+        static T Load<T>(string file) { return Read(file).ToObject<T>(Json); }
+
+        // Loaded once per Setup, shared by every scene like Unity's assets.
+        static List<JObject> characterData;
+        static List<ChapterData> chapters;
+        static StageResourcesValue pvpStage;
+        static List<GameObject> characterPrefabs, pvpEnemyPrefabs;
+
+        static T Populate<T>(JObject source) where T : ScriptableObject
+        {
+            T asset = ScriptableObject.CreateInstance<T>();
+            using (JsonReader reader = source.CreateReader()) Json.Populate(reader, asset);
+            return asset;
+        }
+
+        static StageResourcesValue LoadStage(JToken token)
+        {
+            StageResourcesValue stage = Populate<StageResourcesValue>((JObject)token);
+            stage.name = stage.StageID;
+            return stage;
+        }
+
+        static void LoadData()
+        {
+            characterData = ((JArray)Read("characters.json")).Cast<JObject>().ToList();
+            JObject chapterFile = (JObject)Read("chapters.json");
+            chapters = new List<ChapterData>();
+            foreach (JObject c in chapterFile["Chapters"])
+            {
+                JObject head = (JObject)c.DeepClone();
+                head.Remove("Stages");
+                ChapterData chapter = head.ToObject<ChapterData>(Json);
+                chapter.Stages = c["Stages"].Select(LoadStage).ToList();
+                chapters.Add(chapter);
+            }
+            pvpStage = LoadStage(chapterFile["PvpStage"]);
+            characterPrefabs = null;
+            pvpEnemyPrefabs = null;
+        }
+
+        // ------------------------------------------------------------------ start
+        public static void Setup()
+        {
+            EngineLoop.Reset();
+            ResetSingletons();
+            Time.timeScale = 1f;
+            quitDone = false;
+            LoadData();
+            EngineLoop.AddScene("SPLASH", BuildSplash);
+            EngineLoop.AddScene("MENU", BuildMenu);
+            EngineLoop.AddScene("MAIN", BuildMain);
+            SceneManager.LoadScene(0);
+            EngineLoop.Tick();
+        }
+
+        // A new player process starts with the game's static singletons empty.
+        static void ResetSingletons()
+        {
+            foreach (Type t in typeof(GlobalManager).Assembly.GetTypes())
+            {
+                if (t.ContainsGenericParameters) continue;
+                FieldInfo f = t.GetField("Instance", BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static);
+                if (f != null && !f.IsInitOnly && !f.IsLiteral && typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType))
+                    f.SetValue(null, null);
+            }
+        }
+
+        // ------------------------------------------------------------------ building helpers
+        static readonly Assembly GameAsm = typeof(GlobalManager).Assembly;
+        static readonly List<Component> built = new List<Component>();
+        static readonly Dictionary<Component, string> prefixes = new Dictionary<Component, string>();
+
+        static GameObject Obj(string name, GameObject parent = null, float x = 0, float y = 0, bool active = true)
+        {
+            GameObject go = new GameObject(name);
+            if (parent != null) go.transform.SetParent(parent.transform);
+            go.transform.localPosition = new Vector3(x, y, 0);
+            if (!active) go.SetActive(false);
+            return go;
+        }
+
+        /// <summary>Adds a component; the game's own components are remembered for the filler.</summary>
+        static T Add<T>(GameObject go, string fillPrefix = null) where T : Component
+        {
+            T c = go.AddComponent<T>();
+            if (typeof(T).Assembly == GameAsm)
+            {
+                built.Add(c);
+                if (fillPrefix != null) prefixes[c] = fillPrefix;
+            }
+            return c;
+        }
+
+        static T Asset<T>(string name) where T : UnityEngine.Object, new()
+        {
+            T a = new T();
+            a.name = name;
+            return a;
+        }
+
+        static Text Label(string name, GameObject parent, bool enabled = true)
+        {
+            Text t = Obj(name, parent).AddComponent<Text>();
+            t.enabled = enabled;
+            return t;
+        }
+
+        static Button ButtonObj(string name, GameObject parent)
+        {
+            GameObject go = Obj(name, parent);
+            go.AddComponent<Image>();
+            return go.AddComponent<Button>();
+        }
+
+        // Hit numbers: a Text that starts disabled (free) plus the Animator that shows it.
+        static GameObject[] HitTexts(string name, GameObject parent, int count, float y)
+        {
+            GameObject[] hits = new GameObject[count];
+            for (int i = 0; i < count; i++)
+            {
+                hits[i] = Obj(name + "[" + i + "]", parent, 0, y);
+                hits[i].AddComponent<Text>().enabled = false;
+                hits[i].AddComponent<Animator>();
+            }
+            return hits;
+        }
+
+        static Transform Point(string name, GameObject parent, float x, float y)
+        {
+            return Obj(name, parent, x, y).transform;
+        }
+
+        // ------------------------------------------------------------------ the filler
+        // Unity never leaves a serialized field empty: every unset public field of an engine type,
+        // and every empty array/list of them or of the game's [Serializable] holders, gets fresh
+        // child objects named Type.field / Type.field[i] / Type.field[i].member.
+        const int DefaultCount = 6;
+
+        static readonly Type[] EngineTypes =
+        {
+            typeof(GameObject), typeof(Text), typeof(Image), typeof(Button), typeof(InputField), typeof(CanvasGroup),
+            typeof(Transform), typeof(RectTransform), typeof(Animator), typeof(AudioSource), typeof(ParticleSystem),
+            typeof(SpriteRenderer), typeof(Camera), typeof(Collider2D),
+        };
+
+        static bool IsAsset(Type t) { return t == typeof(Sprite) || t == typeof(AudioClip) || t == typeof(Material); }
+        static bool IsEngine(Type t) { return Array.IndexOf(EngineTypes, t) >= 0 || IsAsset(t); }
+
+        static Type Element(Type t)
+        {
+            if (t.IsArray) return t.GetElementType();
+            if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return t.GetGenericArguments()[0];
+            return t;
+        }
+
+        static IEnumerable<FieldInfo> Fields(Type t)
+        {
+            return t.GetFields(BindingFlags.Public | BindingFlags.Instance)
+                .Where(f => !f.IsInitOnly && f.DeclaringType.Assembly != typeof(GameObject).Assembly)
+                .OrderBy(f => f.MetadataToken);
+        }
+
+        // A holder: the game's [Serializable] class that (at some depth) references engine objects.
+        static bool IsHolder(Type t, int depth = 0)
+        {
+            if (depth > 3 || !t.IsClass || t.Assembly != GameAsm || typeof(UnityEngine.Object).IsAssignableFrom(t)) return false;
+            if (!Attribute.IsDefined(t, typeof(SerializableAttribute)) || t.GetConstructor(Type.EmptyTypes) == null) return false;
+            return Fields(t).Any(f => IsEngine(Element(f.FieldType)) || IsHolder(Element(f.FieldType), depth + 1));
+        }
+
+        static bool Fillable(Type t) { return IsEngine(t) || IsHolder(t); }
+
+        static bool IsSet(object v)
+        {
+            UnityEngine.Object u = v as UnityEngine.Object;
+            if (!ReferenceEquals(u, null)) return u != null;
+            return v != null;
+        }
+
+        static void FillAll()
+        {
+            foreach (Component c in built.ToList())
+            {
+                if (c == null) continue;
+                string prefix;
+                if (!prefixes.TryGetValue(c, out prefix)) prefix = c.GetType().Name;
+                Fill(c, c.gameObject, prefix, 0);
+            }
+            built.Clear();
+            prefixes.Clear();
+        }
+
+        static void Fill(object target, GameObject owner, string prefix, int depth)
+        {
+            List<FieldInfo> fields = Fields(target.GetType()).ToList();
+            if (!(target is Component))
+            {
+                // A holder whose first engine member is its own GameObject keeps the other members in it.
+                FieldInfo first = fields.FirstOrDefault(f => IsEngine(Element(f.FieldType)));
+                if (first != null && first.FieldType == typeof(GameObject))
+                {
+                    FillField(target, first, owner, prefix, depth);
+                    owner = (GameObject)first.GetValue(target);
+                }
+            }
+            foreach (FieldInfo f in fields) FillField(target, f, owner, prefix, depth);
+        }
+
+        static void FillField(object target, FieldInfo f, GameObject owner, string prefix, int depth)
+        {
+            Type t = f.FieldType, e = Element(t);
+            string name = prefix + "." + f.Name;
+            object value = f.GetValue(target);
+            if (t.IsArray && Fillable(e))
+            {
+                Array arr = (Array)value;
+                if (arr == null || arr.Length == 0) { arr = Array.CreateInstance(e, DefaultCount); f.SetValue(target, arr); }
+                for (int i = 0; i < arr.Length; i++) arr.SetValue(FillOne(e, arr.GetValue(i), owner, name + "[" + i + "]", depth), i);
+            }
+            else if (t != e && Fillable(e))
+            {
+                IList list = (IList)value;
+                if (list == null) { list = (IList)Activator.CreateInstance(t); f.SetValue(target, list); }
+                if (list.Count == 0) for (int i = 0; i < DefaultCount; i++) list.Add(null);
+                for (int i = 0; i < list.Count; i++) list[i] = FillOne(e, list[i], owner, name + "[" + i + "]", depth);
+            }
+            else if (t == e && Fillable(t))
+            {
+                f.SetValue(target, FillOne(t, value, owner, name, depth));
+            }
+        }
+
+        static object FillOne(Type t, object value, GameObject owner, string name, int depth)
+        {
+            if (IsHolder(t))
+            {
+                if (value == null) value = Activator.CreateInstance(t);
+                if (depth < 4) Fill(value, owner, name, depth + 1);
+                return value;
+            }
+            if (IsSet(value)) return value;
+            if (IsAsset(t))
+            {
+                UnityEngine.Object asset = (UnityEngine.Object)Activator.CreateInstance(t);
+                asset.name = name;
+                return asset;
+            }
+            GameObject go = Obj(name, owner);
+            if (t == typeof(GameObject)) return go;
+            if (t == typeof(Transform)) return go.transform;
+            if (t == typeof(RectTransform)) return go.GetComponent<RectTransform>();
+            if (t == typeof(Button)) go.AddComponent<Image>();
+            return go.AddComponent(t);
+        }
+
+        // ------------------------------------------------------------------ SPLASH
+        static void BuildSplash()
+        {
+            GameObject root = Obj("GlobalManager");
+            GlobalManager gm = Add<GlobalManager>(root);
+            gm.defaultScene = "SPLASH";
+            gm.Data = Add<DataManager>(Obj("Data", root));
+            gm.State = Add<StateManager>(Obj("State", root));
+            gm.Inventory = Add<InventoryManager>(Obj("Inventory", root));
+
+            GameObject resGo = Obj("Resources", root);
+            ResourceManager res = gm.Resources = Add<ResourceManager>(resGo);
+            res.Chapters = Add<ChapterResources>(Obj("Chapters", resGo));
+            res.Chapters.Chapters = chapters;
+            res.CharacterUpgradeResource = Add<CharacterUpgradeList>(Obj("CharacterUpgradeResource", resGo));
+            res.CharacterUpgradeResource.CharacterUpgradeResources = Load<List<CharacterUpgradeResource>>("upgrades.json");
+            res.CharacterFrameResource = Add<BeliFrameResourceList>(Obj("CharacterFrameResource", resGo));
+            res.CharacterFrameResource.CharacterUpgradeResources = Load<List<BeliFrameResource>>("frames.json");
+            res.PlayerLevelResource = Add<PlayerResourceList>(Obj("PlayerLevelResource", resGo));
+            res.PlayerLevelResource.PlayerLevels = Load<List<PlayerLevelResourceItem>>("levels.json");
+            BuildPrefabs();
+            res.CharacterPrefab = new List<GameObject>(characterPrefabs);
+            res.PVPEnemyPrefab = new List<GameObject>(pvpEnemyPrefabs);
+
+            gm.Sound = Add<SoundManager>(Obj("Sound", root));
+            gm.Stages = Add<StageManager>(Obj("Stages", root));
+            AdsManager ads = gm.Ads = Add<AdsManager>(Obj("Ads", root));
+            ads.gameID = "1234567";
+            ads.videoReward = "rewardedVideo";
+            ads.ADS_ZONE_FREE_GEM = "freeGem";
+            ads.ADS_ZONE_FREE_CHEST = "freeChest";
+            ads.ADS_ZONE_DOUBLE_REWARD = "doubleReward";
+            ads.ADS_ZONE_CHANGE_ENEMY = "changeEnemy";
+            gm.Notif = Add<NotificationManager>(Obj("Notif", root));
+            gm.Language = Add<LanguageManager>(Obj("Language", root));
+            gm.Language.LanguageItems = Load<List<LanguageItem>>("language.json");
+            gm.IAP = Add<InAppManager>(Obj("IAP", root));
+            gm.PlayService = Add<GPlayServiceController>(Obj("PlayService", root));
+
+            GameObject loadGo = Obj("Loading", root);
+            LoadingManager loading = gm.Loading = Add<LoadingManager>(loadGo);
+            loading.LoadingPanel = Obj("LoadingManager.LoadingPanel", loadGo);
+            loading.LoadingText = Label("LoadingManager.LoadingText", loading.LoadingPanel);
+            loading.LoadingImage = new GameObject[3];
+            for (int i = 0; i < 3; i++) loading.LoadingImage[i] = Obj("LoadingManager.LoadingImage[" + i + "]", loading.LoadingPanel);
+
+            gm.Tutorial = Add<TutorialManager>(Obj("Tutorial", root));
+
+            // Interstitials are shown after battles too, so it lives under the surviving root.
+            AdsInterstitial interstitial = Add<AdsInterstitial>(Obj("AdsInterstitial", root));
+            interstitial.appId = "ca-app-pub-0000000000000000~0000000000";
+            interstitial.adUnitId = "ca-app-pub-0000000000000000/0000000000";
+            interstitial.minutesDelay = 3;
+
+            SplashManager splash = Add<SplashManager>(Obj("SplashManager"));
+            splash.timer = 2f;
+            FillAll();
+        }
+
+        // ------------------------------------------------------------------ character prefabs
+        static readonly FieldInfo StatsField = typeof(CharacterBehavior).GetField("Stats", BindingFlags.NonPublic | BindingFlags.Instance);
+
+        static void BuildPrefabs()
+        {
+            if (characterPrefabs != null) return;
+            characterPrefabs = new List<GameObject>();
+            pvpEnemyPrefabs = new List<GameObject>();
+            foreach (JObject c in characterData)
+            {
+                CharacterStatsValue stats = Populate<CharacterStatsValue>(c);
+                stats.name = stats.ID;
+                stats.Icon = Asset<Sprite>(stats.ID);
+                bool player = (string)c["Side"] == "Player";
+                characterPrefabs.Add(BuildRig(stats, player));
+                if (player)
+                {
+                    // The same unit on the other side, for PvP opponents.
+                    JObject enemy = (JObject)c.DeepClone();
+                    enemy["Side"] = "Enemy";
+                    CharacterStatsValue enemyStats = Populate<CharacterStatsValue>(enemy);
+                    enemyStats.name = enemyStats.ID;
+                    enemyStats.Icon = stats.Icon;
+                    pvpEnemyPrefabs.Add(BuildRig(enemyStats, false));
+                }
+            }
+        }
+
+        static GameObject BuildRig(CharacterStatsValue stats, bool hero)
+        {
+            GameObject root = Obj(stats.ID);
+            root.tag = hero ? "Hero" : "Enemy";
+            root.AddComponent<Collider2D>().radius = 0.5f;
+            root.AddComponent<SortingGroup>();
+            CharacterBehavior cb = root.AddComponent<CharacterBehavior>();
+            StatsField.SetValue(cb, stats);
+            cb.isHero = hero;
+            cb.Level = 1;
+            cb.isInitialized = true;
+            cb.height = 1f;
+            cb.CharaAudio = root.AddComponent<AudioSource>();
+            cb.playerSound = new List<PlayerSound>();
+            cb.UpgradeCostum = new List<CharacterUpgrade>();
+            cb.Targets = new List<CharacterBehavior>();
+
+            GameObject body = Obj("Body", root);
+            cb.Body = body.transform;
+            cb.Anim = body.AddComponent<Animator>();
+            AnimationListener listener = body.AddComponent<AnimationListener>();
+            listener.AnimListener = new List<AnimationEventReceiver>
+            {
+                new AnimationEventReceiver { Receiver = root, MethodName = "GiveDamage" },
+                new AnimationEventReceiver { Receiver = root, MethodName = "DestroyThis" },
+            };
+            cb.Anim.AddEvent("attack", "SendEvent", 0);
+            cb.Anim.AddEvent("dead", "SendEvent", 1);
+            cb.tulangDada = Point("tulangDada", body, 0, 1f);
+            cb.moveTrans = Point("moveTrans", root, hero ? 40f : -40f, 0);
+
+            GameObject bar = Obj("HealthBarBg", root, 0, 1.8f);
+            cb.HealthBar = Obj("HealthBar", bar).AddComponent<Image>();
+            cb.HitBar = HitTexts("HitBar", root, 3, 2.2f);
+            if (stats.Type == CharacterType.Ranger) cb.Bullet = Obj("Bullet", root, 0, 1f, false);
+
+            GameObject range = Obj("range", root);
+            range.AddComponent<Collider2D>().radius = stats.StopDistance + (stats.Type == CharacterType.Ranger ? 2f : 1f);
+            range.AddComponent<TriggerReciever>().Behaviour = cb;
+            EngineLoop.MakePrefab(root);
+            return root;
+        }
+
+        // ------------------------------------------------------------------ MENU
+        static void BuildMenu()
+        {
+            GameObject uiGo = Obj("UserInterface");
+            UserInterface ui = Add<UserInterface>(uiGo);
+            ui.InventoryUI = Add<InventoryUI>(Obj("InventoryUI", uiGo));
+            ui.InventoryUI.slots = Enumerable.Range(0, 12).Select(i => new inventorySlot()).ToList();
+            ui.MapUI = Add<MapUI>(Obj("MapUI", uiGo));
+            ui.MapUI.chapterButtons = chapters.Select(c => new ChapterButton { ChapterID = c.chapterID }).ToList();
+            ui.PlayerUI = Add<PlayerUI>(Obj("PlayerUI", uiGo));
+
+            ShopUI shop = ui.Shop = Add<ShopUI>(Obj("Shop", uiGo));
+            shop.Product = new List<ProductItem>();
+            for (int i = 1; i <= 3; i++) shop.Product.Add(new ProductItem { namaProduk = "Treasure " + i, productID = "treasure" + i });
+            for (int i = 1; i <= 6; i++) shop.Product.Add(new ProductItem { namaProduk = "Gem Pack " + i, productID = "gempack" + i });
+            shop.hotShopButton = new Button[3];
+            shop.gemShopButton = new Button[7];
+            shop.battlePointShopButton = new Button[7];
+            shop.chestShopButton = new Button[6];
+            shop.FreeGemTimer = 3600;
+            shop.FreeBPTimer = 1800;
+            shop.FreeChestTimer = 7200;
+
+            ui.Chest = Add<ChestReward>(Obj("Chest", uiGo));
+            ui.Chest.cardReward = new cardPop[8];
+            ui.InputNick = Add<InputNickname>(Obj("InputNick", uiGo));
+            ui.Fight = Add<FightUI>(Obj("Fight", uiGo));
+            ui.CharacterDetail = Add<CharacterDetail>(Obj("CharacterDetail", uiGo));
+            ui.PlayServiceUI = Add<GPlayServiceUI>(Obj("PlayServiceUI", uiGo));
+            ui.QuitGamePanel = Obj("UserInterface.QuitGamePanel", uiGo, 0, 0, false);
+            ui.LoadingPanel = Obj("UserInterface.LoadingPanel", uiGo, 0, 0, false);
+
+            Add<CloudSaveManager>(Obj("CloudSaveManager"));
+
+            PVPManager pvp = Add<PVPManager>(Obj("PVPManager"));
+            pvp.pvpStage = pvpStage;
+            pvp.BenderaDepan = new GameObject[11];
+            pvp.BenderaDalem = new GameObject[11];
+            pvp.usernameLabel = new Text[10];
+            pvp.trophyLabel = new Text[10];
+
+            Add<LanguageUI>(Obj("LanguageUI"));
+
+            // The sound toggles are Images whose Button the code fetches itself.
+            GameObject soundGo = Obj("SoundUI");
+            SoundUI sound = Add<SoundUI>(soundGo);
+            sound.SFXButton = ButtonObj("SoundUI.SFXButton", soundGo).GetComponent<Image>();
+            sound.BGMButton = ButtonObj("SoundUI.BGMButton", soundGo).GetComponent<Image>();
+
+            TutorialItemMenu tutorial = Add<TutorialItemMenu>(Obj("TutorialItemMenu"));
+            tutorial.TutorialItem = Load<List<tutorialItem>>("tutorial.json");
+
+            Add<MapManager>(Obj("MapManager"));
+
+            GameObject labels = Obj("Labels");
+            LanguageLabel("PlayLabel", labels, "Play", "Main");
+            LanguageLabel("ShopLabel", labels, "Shop", "Toko");
+            LanguageLabel("InventoryLabel", labels, "Inventory", "Inventori");
+
+            BackgroundOverlayOffset background = Add<BackgroundOverlayOffset>(Obj("Background"));
+            background.Speed = 0.1f;
+            background.OverlayMaterial = Asset<Material>("BackgroundOverlay");
+            FillAll();
+        }
+
+        static void LanguageLabel(string name, GameObject parent, string eng, string ind)
+        {
+            GameObject go = Obj(name, parent);
+            go.AddComponent<Text>();
+            LanguageText lt = Add<LanguageText>(go);
+            lt.ENG = eng;
+            lt.IND = ind;
+            lt.THAI = eng;
+            lt.CHINA = eng;
+            lt.IRAN = eng;
+        }
+
+        // ------------------------------------------------------------------ MAIN
+        static readonly float[] Lanes = { -2.5f, -1.5f, -0.5f, 0.5f, 1.5f, 2.5f };
+
+        static void BuildMain()
+        {
+            GameObject bmGo = Obj("BattleManager");
+            BattleManager bm = Add<BattleManager>(bmGo);
+            bm.Commander = Add<CommanderManager>(Obj("Commander", bmGo));
+
+            GameObject idleGo = Obj("IdlePos", bmGo);
+            BattleIdlePosManager idle = bm.IdlePos = Add<BattleIdlePosManager>(idleGo);
+            idle.HeroPos = new List<DefendPosition>();
+            idle.EnemyPos = new List<DefendPosition>();
+            for (int i = 0; i < Lanes.Length; i++)
+            {
+                idle.HeroPos.Add(new DefendPosition { pos = Point("BattleIdlePosManager.HeroPos[" + i + "].pos", idleGo, -8f - (i % 2) * 0.5f, Lanes[i]) });
+                idle.EnemyPos.Add(new DefendPosition { pos = Point("BattleIdlePosManager.EnemyPos[" + i + "].pos", idleGo, 8f + (i % 2) * 0.5f, Lanes[i]) });
+            }
+            idle.HeroRetreatPos = Point("BattleIdlePosManager.HeroRetreatPos", idleGo, -13f, 0);
+            idle.EnemyRetreatPos = Point("BattleIdlePosManager.EnemyRetreatPos", idleGo, 13f, 0);
+
+            GameObject spawnGo = Obj("Spawn", bmGo);
+            SpawnerManager spawn = bm.Spawn = Add<SpawnerManager>(spawnGo);
+            spawn.spawnPos = new Transform[3];
+            spawn.spawnPosEnemy = new Transform[3];
+            for (int i = 0; i < 3; i++)
+            {
+                spawn.spawnPos[i] = Point("SpawnerManager.spawnPos[" + i + "]", spawnGo, -11f, i - 1f);
+                spawn.spawnPosEnemy[i] = Point("SpawnerManager.spawnPosEnemy[" + i + "]", spawnGo, 11f, i - 1f);
+            }
+            spawn.MaxPeoplePerTeam = 20;
+            spawn.maximumMinerHero = 6;
+
+            bm.EnemyAI = Add<EnemyAI>(Obj("EnemyAI", bmGo));
+            bm.EnemyAI.gold = 100;
+            bm.TopPanel = Add<TopPanelManager>(Obj("TopPanel", bmGo));
+
+            GameObject miningGo = Obj("BattleMining", bmGo);
+            BattleMiningSiteManager mining = bm.BattleMining = Add<BattleMiningSiteManager>(miningGo);
+            mining.teamMiningPos = new List<MiningSite>();
+            mining.enemyMiningPos = new List<MiningSite>();
+            for (int i = 0; i < Lanes.Length; i++)
+            {
+                string t = "BattleMiningSiteManager.teamMiningPos[" + i + "]", e = "BattleMiningSiteManager.enemyMiningPos[" + i + "]";
+                mining.teamMiningPos.Add(new MiningSite { pos = Point(t + ".pos", miningGo, -10f, Lanes[i]), miningPosition = Point(t + ".miningPosition", miningGo, -10.8f, Lanes[i]) });
+                mining.enemyMiningPos.Add(new MiningSite { pos = Point(e + ".pos", miningGo, 10f, Lanes[i]), miningPosition = Point(e + ".miningPosition", miningGo, 10.8f, Lanes[i]) });
+            }
+
+            bm.BattleInven = Add<BattleInventory>(Obj("BattleInven", bmGo));
+            bm.BattleInven.gold = 100;
+
+            GameObject fxGo = Obj("Effect", bmGo);
+            EffectManager fx = bm.Effect = Add<EffectManager>(fxGo);
+            fx.HitNormal = HitPool("EffectManager.HitNormal", fxGo, 8);
+            fx.HitGiant = HitPool("EffectManager.HitGiant", fxGo, 4);
+
+            bm.Map = ((MapType[])Enum.GetValues(typeof(MapType))).Select(m => new MapData { MapID = m }).ToList();
+
+            GameObject buiGo = Obj("BattleUI");
+            BattleUI bui = Add<BattleUI>(buiGo);
+            bui.commanderUI = Add<CommanderUI>(Obj("CommanderUI", buiGo));
+            GameObject spawnerUiGo = Obj("SpawnerUI", buiGo);
+            bui.SpawnerUI = Add<SpawnerUI>(spawnerUiGo);
+            bui.SpawnerUI.heroButon = new SpawnerButton[6];
+            for (int i = 0; i < 6; i++) bui.SpawnerUI.heroButon[i] = SpawnButton("SpawnerUI.heroButon[" + i + "]", spawnerUiGo);
+            bui.TopPanelUI = Add<TopPanelUI>(Obj("TopPanelUI", buiGo));
+
+            GameObject uiGo = Obj("UserInterface");
+            UserInterface ui = Add<UserInterface>(uiGo);
+            ui.QuitGamePanel = Obj("UserInterface.QuitGamePanel", uiGo, 0, 0, false);
+            ui.LoadingPanel = Obj("UserInterface.LoadingPanel", uiGo, 0, 0, false);
+
+            BuildBase("HeroBase", true, -12f);
+            BuildBase("EnemyBase", false, 12f);
+
+            GameObject cam = Obj("Main Camera", null, 0, 0);
+            cam.transform.position = new Vector3(0, 0, -10f);
+            cam.tag = "MainCamera";
+            cam.AddComponent<Camera>();
+            FillAll();
+        }
+
+        static GameObject[] HitPool(string name, GameObject parent, int count)
+        {
+            GameObject[] pool = new GameObject[count];
+            for (int i = 0; i < count; i++)
+            {
+                pool[i] = Obj(name + "[" + i + "]", parent, 0, 0, false);
+                pool[i].AddComponent<ParticleSystem>().duration = 0.6f;
+                Add<CFX_AutoDestructShuriken>(pool[i]).OnlyDeactivate = true;
+            }
+            return pool;
+        }
+
+        static SpawnerButton SpawnButton(string name, GameObject parent)
+        {
+            Button button = ButtonObj(name, parent);
+            GameObject go = button.gameObject;
+            SpawnerButton sb = Add<SpawnerButton>(go);
+            sb.spawn = button;
+            sb.icon = go.GetComponent<Image>();
+            sb.Cooldown = Obj(name + ".Cooldown", go).AddComponent<Image>();
+            sb.labelStack = Label(name + ".labelStack", go);
+            sb.labelGold = Label(name + ".labelGold", go);
+            sb.labelLevel = Label(name + ".labelLevel", go);
+            sb.Cancel = ButtonObj(name + ".Cancel", go);
+            return sb;
+        }
+
+        static void BuildBase(string name, bool hero, float x)
+        {
+            GameObject go = Obj(name, null, x, 0);
+            go.tag = name;
+            go.AddComponent<Collider2D>().radius = 1f;
+            FountainBehavior fb = Add<FountainBehavior>(go, name);
+            fb.isHero = hero;
+            fb.atkSpeed = 1.5f;
+            fb.bulletSpeed = 15f;
+            fb.hitDistance = 0.5f;
+            fb.FountainObject = Obj(name + ".FountainObject", go).AddComponent<SpriteRenderer>();
+            fb.DefaultSkin = Asset<Sprite>(name + ".DefaultSkin");
+            fb.BrokenSkin = Asset<Sprite>(name + ".BrokenSkin");
+            fb.bulletSpawner = Point(name + ".bulletSpawner", go, hero ? 0.8f : -0.8f, 1.5f);
+            fb.Bullet = new GameObject[3];
+            for (int i = 0; i < 3; i++) fb.Bullet[i] = Obj(name + ".Bullet[" + i + "]", go, 0, 1.5f, false);
+            GameObject particle = Obj(name + ".DestroyedParticle", go);
+            particle.AddComponent<ParticleSystem>();
+            fb.DestroyedParticle = particle;
+            GameObject bar = Obj(name + ".HealthBarBg", go, 0, 3f);
+            fb.HealthBar = Obj(name + ".HealthBar", bar).AddComponent<Image>();
+            fb.HitBar = HitTexts(name + ".HitBar", go, 4, 3.5f);
+
+            GameObject range = Obj("range", go);
+            range.AddComponent<Collider2D>().radius = 4f;
+            Add<TriggerRecieverFountain>(range).Behaviour = fb;
+        }
+
+        // ------------------------------------------------------------------ finding objects
+        /// <summary>Every object of the loaded scenes (DontDestroyOnLoad included), parents first.</summary>
+        public static IEnumerable<GameObject> AllObjects()
+        {
+            HashSet<GameObject> seen = new HashSet<GameObject>();
+            List<GameObject> result = new List<GameObject>();
+            foreach (GameObject go in EngineLoop.Objects.ToList())
+            {
+                if (go == null) continue;
+                Transform top = go.transform;
+                while (top.parent != null) top = top.parent;
+                Walk(top, seen, result);
+            }
+            return result;
+        }
+
+        static void Walk(Transform t, HashSet<GameObject> seen, List<GameObject> result)
+        {
+            if (t == null || !seen.Add(t.gameObject)) return;
+            result.Add(t.gameObject);
+            for (int i = 0; i < t.childCount; i++) Walk(t.GetChild(i), seen, result);
+        }
+
+        /// <summary>An active object by name, else an inactive one of a loaded scene, else null.</summary>
+        public static GameObject Find(string name)
+        {
+            GameObject inactive = null;
+            foreach (GameObject go in AllObjects())
+            {
+                if (go.name != name) continue;
+                if (go.activeInHierarchy) return go;
+                if (inactive == null) inactive = go;
+            }
+            return inactive;
+        }
+
+        // ------------------------------------------------------------------ commands (player input)
+        static bool quitDone;
+        public const int FramesAfterCommand = 3;
+
+        public static bool Command(string line, TextWriter output)
+        {
+            if (quitDone) return false;
+            line = (line ?? string.Empty).Trim();
+            if (line.Length == 0 || line.StartsWith("#")) return true;
+            string rest;
+            string verb = NextWord(line, out rest).ToLowerInvariant();
+            try
+            {
+                switch (verb)
+                {
+                    case "click": Click(rest, output); break;
+                    case "send": Send(rest, output); break;
+                    case "type": TypeText(rest, output); break;
+                    case "tap": Input.SetMouseButtonDown(0); break;
+                    case "key": Input.SetKeyDown(Enum.Parse<KeyCode>(rest.Trim(), true)); break;
+                    case "wait": EngineLoop.Run(float.Parse(rest.Trim(), CultureInfo.InvariantCulture)); break;
+                    case "show": Show(output); break;
+                    case "quit": Application.Quit(); quitDone = true; break;
+                    default: output.WriteLine("unknown command: " + verb); return true;
+                }
+            }
+            catch (Exception e)
+            {
+                output.WriteLine("error: " + verb + ": " + (e.InnerException ?? e).Message);
+            }
+            for (int i = 0; i < FramesAfterCommand; i++) EngineLoop.Tick();
+            return !quitDone;
+        }
+
+        static string NextWord(string s, out string rest)
+        {
+            s = s.TrimStart();
+            int space = s.IndexOf(' ');
+            if (space < 0) { rest = string.Empty; return s; }
+            rest = s.Substring(space + 1);
+            return s.Substring(0, space);
+        }
+
+        static void Click(string rest, TextWriter output)
+        {
+            string name = rest.Trim();
+            List<GameObject> named = AllObjects().Where(g => g.name == name).ToList();
+            if (named.Count == 0) { output.WriteLine("unknown name: " + name); return; }
+            Button button = named.Where(g => g.activeInHierarchy).Select(g => g.GetComponent<Button>())
+                .FirstOrDefault(b => b != null && b.interactable);
+            if (button == null) { output.WriteLine("not an active, interactable button: " + name); return; }
+            button.onClick.Invoke();
+        }
+
+        static void Send(string rest, TextWriter output)
+        {
+            string name = NextWord(rest, out rest);
+            string method = NextWord(rest, out rest);
+            GameObject go = Find(name);
+            if (go == null) { output.WriteLine("unknown name: " + name); return; }
+            if (method.Length == 0) { output.WriteLine("send: no method"); return; }
+            string arg = rest.Trim();
+            int number;
+            if (arg.Length == 0) go.SendMessage(method);
+            else if (int.TryParse(arg, NumberStyles.Integer, CultureInfo.InvariantCulture, out number)) go.SendMessage(method, number);
+            else if (arg == "true" || arg == "false") go.SendMessage(method, arg == "true");
+            else go.SendMessage(method, arg);
+        }
+
+        static void TypeText(string rest, TextWriter output)
+        {
+            string name = NextWord(rest, out rest);
+            GameObject go = Find(name);
+            InputField field = go != null ? go.GetComponent<InputField>() : null;
+            if (go == null) output.WriteLine("unknown name: " + name);
+            else if (field == null) output.WriteLine("not an input field: " + name);
+            else field.text = rest;
+        }
+
+        /// <summary>Every active, enabled Text as "NAME: TEXT", one per line.</summary>
+        public static void Show(TextWriter output)
+        {
+            foreach (GameObject go in AllObjects())
+            {
+                if (!go.activeInHierarchy) continue;
+                Text text = go.GetComponent<Text>();
+                if (text == null || !text.enabled) continue;
+                output.WriteLine(go.name + ": " + (text.text ?? string.Empty).Replace("\r", "").Replace("\n", " "));
+            }
+        }
+    }
+}

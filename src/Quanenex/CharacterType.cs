@@ -1,0 +1,13 @@
+namespace Quanenex
+{
+    public enum CharacterType
+    {
+        Pilot,
+        Miner,
+        Fighter,
+        Ranger,
+        Giant,
+        Armored,
+        Collector
+    }
+}

@@ -1,0 +1,9 @@
+namespace Quanenex
+{
+    public enum CommandStateCondition
+    {
+        Attack,
+        Defend,
+        Retreat
+    }
+}

@@ -1,0 +1,8 @@
+namespace Quanenex
+{
+    public enum GameMode
+    {
+        Campaign,
+        PVP
+    }
+}

@@ -1,0 +1,11 @@
+namespace Quanenex
+{
+    public enum Languages
+    {
+        English,
+        Indonesian,
+        Thailand,
+        China,
+        Iran
+    }
+}

@@ -1,0 +1,9 @@
+namespace Quanenex
+{
+    public enum MapType
+    {
+        Forest,
+        Desert,
+        Snow
+    }
+}

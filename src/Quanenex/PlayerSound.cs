@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Quanenex
+{
+    [System.Serializable]
+    public class PlayerSound
+    {
+        public string id;
+        public AudioClip sound;
+    }
+}

@@ -1,0 +1,6 @@
+namespace Quanenex
+{
+    public class PlayerUI : BaseClass
+    {
+    }
+}

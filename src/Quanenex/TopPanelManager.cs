@@ -1,0 +1,6 @@
+namespace Quanenex
+{
+    public class TopPanelManager : BaseClass
+    {
+    }
+}

@@ -1,0 +1,73 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+
+namespace Quanenex
+{
+    /// <summary>
+    /// Actions of one panel fade, called by name: UICallbackExtension adds them and
+    /// UserInterface runs them.
+    /// </summary>
+    public class UICallback
+    {
+        List<Action> startActions = new List<Action>();
+        List<Action> middleActions = new List<Action>();
+        List<Action> completeActions = new List<Action>();
+        Action function;
+
+        public void InvokeMethode(string methodName)
+        {
+            InvokeMethode(methodName, null);
+        }
+
+        public void InvokeMethode(string methodName, Action action)
+        {
+            MethodInfo methodInfo = GetType().GetMethod(methodName, BindingFlags.NonPublic | BindingFlags.Instance);
+            methodInfo.Invoke(this, action != null ? new object[] { action } : null);
+        }
+
+        void AddOnStartAction(Action action)
+        {
+            startActions.Add(action);
+        }
+
+        void AddOnCompleteAction(Action action)
+        {
+            completeActions.Add(action);
+        }
+
+        void DeclareFunction(Action action)
+        {
+            function = action;
+        }
+
+        void StartFunction()
+        {
+            if (function != null)
+                function();
+        }
+
+        void onStart()
+        {
+            RunActions(startActions);
+        }
+
+        void onMiddle()
+        {
+            RunActions(middleActions);
+        }
+
+        void onComplete()
+        {
+            RunActions(completeActions);
+        }
+
+        void RunActions(List<Action> actions)
+        {
+            for (int i = 0; i < actions.Count; i++)
+            {
+                actions[i]();
+            }
+        }
+    }
+}

@@ -1,0 +1,11 @@
+namespace Quanenex
+{
+    public enum UIWindowPosition
+    {
+        MainMenu,
+        Setting,
+        Help,
+        Credit,
+        GamePlay
+    }
+}

@@ -1,0 +1,9 @@
+namespace Quanenex
+{
+    public enum saveType
+    {
+        NoSave,
+        saveThisState,
+        saveNextState
+    }
+}
