@@ -43,34 +43,26 @@ namespace GameHost
             set { dataDirOverride = value; }
         }
 
-        static readonly JsonSerializer Json = JsonSerializer.Create(new JsonSerializerSettings
-        {
-            Converters = { new StringEnumConverter() },
-            MissingMemberHandling = MissingMemberHandling.Ignore,
-        });
+        static readonly JsonSerializer Json = JsonSerializer.Create(new JsonSerializerSettings { Converters = { new StringEnumConverter() } });
 
-        static JToken Read(string file) { return JToken.Parse(File.ReadAllText(Path.Combine(DataDir, file))); }
-        static T Load<T>(string file) { return Read(file).ToObject<T>(Json); }
+        static JToken Read(string file) => JToken.Parse(File.ReadAllText(Path.Combine(DataDir, file)));
+        static T Load<T>(string file) => Read(file).ToObject<T>(Json);
 
-        // Loaded once per Setup, shared by every scene like Unity's assets.
+        // Loaded once per Setup and shared by every scene, like Unity's assets.
         static List<JObject> characterData;
         static List<ChapterData> chapters;
         static StageResourcesValue pvpStage;
         static List<GameObject> characterPrefabs, pvpEnemyPrefabs;
 
-        static T Populate<T>(JObject source) where T : ScriptableObject
+        static T Populate<T>(JObject source, string name) where T : ScriptableObject
         {
             T asset = ScriptableObject.CreateInstance<T>();
             using (JsonReader reader = source.CreateReader()) Json.Populate(reader, asset);
+            asset.name = name;
             return asset;
         }
 
-        static StageResourcesValue LoadStage(JToken token)
-        {
-            StageResourcesValue stage = Populate<StageResourcesValue>((JObject)token);
-            stage.name = stage.StageID;
-            return stage;
-        }
+        static StageResourcesValue LoadStage(JToken token) => Populate<StageResourcesValue>((JObject)token, (string)token["StageID"]);
 
         static void LoadData()
         {
@@ -86,17 +78,19 @@ namespace GameHost
                 chapters.Add(chapter);
             }
             pvpStage = LoadStage(chapterFile["PvpStage"]);
-            characterPrefabs = null;
-            pvpEnemyPrefabs = null;
+            characterPrefabs = pvpEnemyPrefabs = null;
         }
 
         // ------------------------------------------------------------------ start
         public static void Setup()
         {
             EngineLoop.Reset();
-            ResetSingletons();
-            Time.timeScale = 1f;
-            quitDone = false;
+            // A new player process starts with the game's static singletons empty.
+            foreach (Type t in GameAsm.GetTypes().Where(t => !t.ContainsGenericParameters))
+            {
+                FieldInfo f = t.GetField("Instance", BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static);
+                if (f != null && !f.IsInitOnly && typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType)) f.SetValue(null, null);
+            }
             LoadData();
             EngineLoop.AddScene("SPLASH", BuildSplash);
             EngineLoop.AddScene("MENU", BuildMenu);
@@ -105,22 +99,20 @@ namespace GameHost
             EngineLoop.Tick();
         }
 
-        // A new player process starts with the game's static singletons empty.
-        static void ResetSingletons()
+        /// <summary>Runs frames until `scene` is the active scene (at most maxSeconds of game time),
+        /// then a few more so its scripts have started; true if it got there.</summary>
+        public static bool RunUntilScene(string scene, float maxSeconds = 15f)
         {
-            foreach (Type t in typeof(GlobalManager).Assembly.GetTypes())
-            {
-                if (t.ContainsGenericParameters) continue;
-                FieldInfo f = t.GetField("Instance", BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static);
-                if (f != null && !f.IsInitOnly && !f.IsLiteral && typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType))
-                    f.SetValue(null, null);
-            }
+            for (int i = 0; i < maxSeconds / EngineLoop.FrameStep && SceneManager.GetActiveScene().name != scene; i++) EngineLoop.Tick();
+            for (int i = 0; i < FramesAfterCommand; i++) EngineLoop.Tick();
+            return SceneManager.GetActiveScene().name == scene;
         }
 
         // ------------------------------------------------------------------ building helpers
         static readonly Assembly GameAsm = typeof(GlobalManager).Assembly;
         static readonly List<Component> built = new List<Component>();
         static readonly Dictionary<Component, string> prefixes = new Dictionary<Component, string>();
+        static readonly Dictionary<string, GameObject> owners = new Dictionary<string, GameObject>();
 
         static GameObject Obj(string name, GameObject parent = null, float x = 0, float y = 0, bool active = true)
         {
@@ -135,27 +127,17 @@ namespace GameHost
         static T Add<T>(GameObject go, string fillPrefix = null) where T : Component
         {
             T c = go.AddComponent<T>();
-            if (typeof(T).Assembly == GameAsm)
-            {
-                built.Add(c);
-                if (fillPrefix != null) prefixes[c] = fillPrefix;
-            }
+            if (typeof(T).Assembly != GameAsm) return c;
+            built.Add(c);
+            if (fillPrefix != null) prefixes[c] = fillPrefix;
             return c;
         }
 
-        static T Asset<T>(string name) where T : UnityEngine.Object, new()
-        {
-            T a = new T();
-            a.name = name;
-            return a;
-        }
+        static T Asset<T>(string name) where T : UnityEngine.Object, new() => (T)Named(new T(), name);
+        static UnityEngine.Object Named(UnityEngine.Object asset, string name) { asset.name = name; return asset; }
 
-        static Text Label(string name, GameObject parent, bool enabled = true)
-        {
-            Text t = Obj(name, parent).AddComponent<Text>();
-            t.enabled = enabled;
-            return t;
-        }
+        static Text Label(string name, GameObject parent) => Obj(name, parent).AddComponent<Text>();
+        static Transform Point(string name, GameObject parent, float x, float y) => Obj(name, parent, x, y).transform;
 
         static Button ButtonObj(string name, GameObject parent)
         {
@@ -177,40 +159,37 @@ namespace GameHost
             return hits;
         }
 
-        static Transform Point(string name, GameObject parent, float x, float y)
+        /// <summary>A panel as the scene has it; what the filler makes for the listed owners
+        /// ("Type" for a whole component, "Type.field" for one field) goes inside it.</summary>
+        static GameObject Panel(string name, GameObject parent, bool active, params string[] contents)
         {
-            return Obj(name, parent, x, y).transform;
+            GameObject panel = Obj(name, parent, 0, 0, active);
+            foreach (string c in contents) owners[c] = panel;
+            return panel;
         }
 
         // ------------------------------------------------------------------ the filler
-        // Unity never leaves a serialized field empty: every unset public field of an engine type,
-        // and every empty array/list of them or of the game's [Serializable] holders, gets fresh
-        // child objects named Type.field / Type.field[i] / Type.field[i].member.
+        // Unity never leaves a serialized field empty: every unset public field of an engine type, and
+        // every empty array/list of them or of the game's [Serializable] holders, gets fresh child
+        // objects named Type.field / Type.field[i] / Type.field[i].member (DefaultCount unless sized).
         const int DefaultCount = 6;
 
         static readonly Type[] EngineTypes =
         {
             typeof(GameObject), typeof(Text), typeof(Image), typeof(Button), typeof(InputField), typeof(CanvasGroup),
             typeof(Transform), typeof(RectTransform), typeof(Animator), typeof(AudioSource), typeof(ParticleSystem),
-            typeof(SpriteRenderer), typeof(Camera), typeof(Collider2D),
+            typeof(SpriteRenderer), typeof(Camera), typeof(Collider2D), typeof(Sprite), typeof(AudioClip), typeof(Material),
         };
 
-        static bool IsAsset(Type t) { return t == typeof(Sprite) || t == typeof(AudioClip) || t == typeof(Material); }
-        static bool IsEngine(Type t) { return Array.IndexOf(EngineTypes, t) >= 0 || IsAsset(t); }
+        static bool IsAsset(Type t) => t == typeof(Sprite) || t == typeof(AudioClip) || t == typeof(Material);
+        static bool IsEngine(Type t) => Array.IndexOf(EngineTypes, t) >= 0;
+        static bool Fillable(Type t) => IsEngine(t) || IsHolder(t);
 
-        static Type Element(Type t)
-        {
-            if (t.IsArray) return t.GetElementType();
-            if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return t.GetGenericArguments()[0];
-            return t;
-        }
+        static Type Element(Type t) => t.IsArray ? t.GetElementType()
+            : t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>) ? t.GetGenericArguments()[0] : t;
 
-        static IEnumerable<FieldInfo> Fields(Type t)
-        {
-            return t.GetFields(BindingFlags.Public | BindingFlags.Instance)
-                .Where(f => !f.IsInitOnly && f.DeclaringType.Assembly != typeof(GameObject).Assembly)
-                .OrderBy(f => f.MetadataToken);
-        }
+        static IEnumerable<FieldInfo> Fields(Type t) => t.GetFields(BindingFlags.Public | BindingFlags.Instance)
+            .Where(f => !f.IsInitOnly && f.DeclaringType.Assembly != typeof(GameObject).Assembly).OrderBy(f => f.MetadataToken);
 
         // A holder: the game's [Serializable] class that (at some depth) references engine objects.
         static bool IsHolder(Type t, int depth = 0)
@@ -220,40 +199,31 @@ namespace GameHost
             return Fields(t).Any(f => IsEngine(Element(f.FieldType)) || IsHolder(Element(f.FieldType), depth + 1));
         }
 
-        static bool Fillable(Type t) { return IsEngine(t) || IsHolder(t); }
-
-        static bool IsSet(object v)
-        {
-            UnityEngine.Object u = v as UnityEngine.Object;
-            if (!ReferenceEquals(u, null)) return u != null;
-            return v != null;
-        }
-
         static void FillAll()
         {
             foreach (Component c in built.ToList())
             {
                 if (c == null) continue;
                 string prefix;
+                GameObject owner;
                 if (!prefixes.TryGetValue(c, out prefix)) prefix = c.GetType().Name;
-                Fill(c, c.gameObject, prefix, 0);
+                if (!owners.TryGetValue(prefix, out owner)) owner = c.gameObject;
+                Fill(c, owner, prefix, 0);
             }
             built.Clear();
             prefixes.Clear();
+            owners.Clear();
         }
 
         static void Fill(object target, GameObject owner, string prefix, int depth)
         {
             List<FieldInfo> fields = Fields(target.GetType()).ToList();
-            if (!(target is Component))
+            // A holder whose first engine member is its own GameObject keeps the other members inside it.
+            FieldInfo first = fields.FirstOrDefault(f => IsEngine(Element(f.FieldType)));
+            if (!(target is Component) && first != null && first.FieldType == typeof(GameObject))
             {
-                // A holder whose first engine member is its own GameObject keeps the other members in it.
-                FieldInfo first = fields.FirstOrDefault(f => IsEngine(Element(f.FieldType)));
-                if (first != null && first.FieldType == typeof(GameObject))
-                {
-                    FillField(target, first, owner, prefix, depth);
-                    owner = (GameObject)first.GetValue(target);
-                }
+                FillField(target, first, owner, prefix, depth);
+                owner = (GameObject)first.GetValue(target);
             }
             foreach (FieldInfo f in fields) FillField(target, f, owner, prefix, depth);
         }
@@ -261,25 +231,25 @@ namespace GameHost
         static void FillField(object target, FieldInfo f, GameObject owner, string prefix, int depth)
         {
             Type t = f.FieldType, e = Element(t);
+            if (!Fillable(e)) return;
             string name = prefix + "." + f.Name;
+            GameObject inside;
+            if (owners.TryGetValue(name, out inside)) owner = inside;
             object value = f.GetValue(target);
-            if (t.IsArray && Fillable(e))
+            if (t.IsArray)
             {
                 Array arr = (Array)value;
-                if (arr == null || arr.Length == 0) { arr = Array.CreateInstance(e, DefaultCount); f.SetValue(target, arr); }
+                if (arr == null || arr.Length == 0) f.SetValue(target, arr = Array.CreateInstance(e, DefaultCount));
                 for (int i = 0; i < arr.Length; i++) arr.SetValue(FillOne(e, arr.GetValue(i), owner, name + "[" + i + "]", depth), i);
             }
-            else if (t != e && Fillable(e))
+            else if (t != e)
             {
                 IList list = (IList)value;
-                if (list == null) { list = (IList)Activator.CreateInstance(t); f.SetValue(target, list); }
+                if (list == null) f.SetValue(target, list = (IList)Activator.CreateInstance(t));
                 if (list.Count == 0) for (int i = 0; i < DefaultCount; i++) list.Add(null);
                 for (int i = 0; i < list.Count; i++) list[i] = FillOne(e, list[i], owner, name + "[" + i + "]", depth);
             }
-            else if (t == e && Fillable(t))
-            {
-                f.SetValue(target, FillOne(t, value, owner, name, depth));
-            }
+            else f.SetValue(target, FillOne(t, value, owner, name, depth));
         }
 
         static object FillOne(Type t, object value, GameObject owner, string name, int depth)
@@ -290,17 +260,12 @@ namespace GameHost
                 if (depth < 4) Fill(value, owner, name, depth + 1);
                 return value;
             }
-            if (IsSet(value)) return value;
-            if (IsAsset(t))
-            {
-                UnityEngine.Object asset = (UnityEngine.Object)Activator.CreateInstance(t);
-                asset.name = name;
-                return asset;
-            }
+            UnityEngine.Object set = value as UnityEngine.Object;
+            if (set != null) return value;
+            if (IsAsset(t)) return Named((UnityEngine.Object)Activator.CreateInstance(t), name);
             GameObject go = Obj(name, owner);
             if (t == typeof(GameObject)) return go;
-            if (t == typeof(Transform)) return go.transform;
-            if (t == typeof(RectTransform)) return go.GetComponent<RectTransform>();
+            if (t == typeof(Transform) || t == typeof(RectTransform)) return go.GetComponent(t);
             if (t == typeof(Button)) go.AddComponent<Image>();
             return go.AddComponent(t);
         }
@@ -314,7 +279,6 @@ namespace GameHost
             gm.Data = Add<DataManager>(Obj("Data", root));
             gm.State = Add<StateManager>(Obj("State", root));
             gm.Inventory = Add<InventoryManager>(Obj("Inventory", root));
-
             GameObject resGo = Obj("Resources", root);
             ResourceManager res = gm.Resources = Add<ResourceManager>(resGo);
             res.Chapters = Add<ChapterResources>(Obj("Chapters", resGo));
@@ -328,7 +292,6 @@ namespace GameHost
             BuildPrefabs();
             res.CharacterPrefab = new List<GameObject>(characterPrefabs);
             res.PVPEnemyPrefab = new List<GameObject>(pvpEnemyPrefabs);
-
             gm.Sound = Add<SoundManager>(Obj("Sound", root));
             gm.Stages = Add<StageManager>(Obj("Stages", root));
             AdsManager ads = gm.Ads = Add<AdsManager>(Obj("Ads", root));
@@ -338,29 +301,26 @@ namespace GameHost
             ads.ADS_ZONE_FREE_CHEST = "freeChest";
             ads.ADS_ZONE_DOUBLE_REWARD = "doubleReward";
             ads.ADS_ZONE_CHANGE_ENEMY = "changeEnemy";
-            gm.Notif = Add<NotificationManager>(Obj("Notif", root));
+            GameObject notifGo = Obj("Notif", root);
+            gm.Notif = Add<NotificationManager>(notifGo);
+            gm.Notif.NotificationPanel = Panel("NotificationManager.NotificationPanel", notifGo, true, "NotificationManager");
             gm.Language = Add<LanguageManager>(Obj("Language", root));
             gm.Language.LanguageItems = Load<List<LanguageItem>>("language.json");
             gm.IAP = Add<InAppManager>(Obj("IAP", root));
             gm.PlayService = Add<GPlayServiceController>(Obj("PlayService", root));
-
             GameObject loadGo = Obj("Loading", root);
             LoadingManager loading = gm.Loading = Add<LoadingManager>(loadGo);
             loading.LoadingPanel = Obj("LoadingManager.LoadingPanel", loadGo);
             loading.LoadingText = Label("LoadingManager.LoadingText", loading.LoadingPanel);
             loading.LoadingImage = new GameObject[3];
             for (int i = 0; i < 3; i++) loading.LoadingImage[i] = Obj("LoadingManager.LoadingImage[" + i + "]", loading.LoadingPanel);
-
             gm.Tutorial = Add<TutorialManager>(Obj("Tutorial", root));
-
-            // Interstitials are shown after battles too, so it lives under the surviving root.
+            // Interstitials follow battles too, so this lives under the root that survives loads.
             AdsInterstitial interstitial = Add<AdsInterstitial>(Obj("AdsInterstitial", root));
             interstitial.appId = "ca-app-pub-0000000000000000~0000000000";
             interstitial.adUnitId = "ca-app-pub-0000000000000000/0000000000";
             interstitial.minutesDelay = 3;
-
-            SplashManager splash = Add<SplashManager>(Obj("SplashManager"));
-            splash.timer = 2f;
+            Add<SplashManager>(Obj("SplashManager")).timer = 2f;
             FillAll();
         }
 
@@ -374,21 +334,15 @@ namespace GameHost
             pvpEnemyPrefabs = new List<GameObject>();
             foreach (JObject c in characterData)
             {
-                CharacterStatsValue stats = Populate<CharacterStatsValue>(c);
-                stats.name = stats.ID;
+                CharacterStatsValue stats = Populate<CharacterStatsValue>(c, (string)c["ID"]);
                 stats.Icon = Asset<Sprite>(stats.ID);
-                bool player = (string)c["Side"] == "Player";
-                characterPrefabs.Add(BuildRig(stats, player));
-                if (player)
-                {
-                    // The same unit on the other side, for PvP opponents.
-                    JObject enemy = (JObject)c.DeepClone();
-                    enemy["Side"] = "Enemy";
-                    CharacterStatsValue enemyStats = Populate<CharacterStatsValue>(enemy);
-                    enemyStats.name = enemyStats.ID;
-                    enemyStats.Icon = stats.Icon;
-                    pvpEnemyPrefabs.Add(BuildRig(enemyStats, false));
-                }
+                characterPrefabs.Add(BuildRig(stats, stats.Side == CharacterSide.Player));
+                if (stats.Side != CharacterSide.Player) continue;
+                // The same unit on the other side, for PvP opponents.
+                CharacterStatsValue enemy = Populate<CharacterStatsValue>(c, stats.ID);
+                enemy.Side = CharacterSide.Enemy;
+                enemy.Icon = stats.Icon;
+                pvpEnemyPrefabs.Add(BuildRig(enemy, false));
             }
         }
 
@@ -402,18 +356,16 @@ namespace GameHost
             StatsField.SetValue(cb, stats);
             cb.isHero = hero;
             cb.Level = 1;
-            cb.isInitialized = true;
             cb.height = 1f;
             cb.CharaAudio = root.AddComponent<AudioSource>();
             cb.playerSound = new List<PlayerSound>();
             cb.UpgradeCostum = new List<CharacterUpgrade>();
             cb.Targets = new List<CharacterBehavior>();
-
+            // The clips' events: "attack" hits (GiveDamage), the end of "dead" removes the unit.
             GameObject body = Obj("Body", root);
             cb.Body = body.transform;
             cb.Anim = body.AddComponent<Animator>();
-            AnimationListener listener = body.AddComponent<AnimationListener>();
-            listener.AnimListener = new List<AnimationEventReceiver>
+            body.AddComponent<AnimationListener>().AnimListener = new List<AnimationEventReceiver>
             {
                 new AnimationEventReceiver { Receiver = root, MethodName = "GiveDamage" },
                 new AnimationEventReceiver { Receiver = root, MethodName = "DestroyThis" },
@@ -422,12 +374,9 @@ namespace GameHost
             cb.Anim.AddEvent("dead", "SendEvent", 1);
             cb.tulangDada = Point("tulangDada", body, 0, 1f);
             cb.moveTrans = Point("moveTrans", root, hero ? 40f : -40f, 0);
-
-            GameObject bar = Obj("HealthBarBg", root, 0, 1.8f);
-            cb.HealthBar = Obj("HealthBar", bar).AddComponent<Image>();
+            cb.HealthBar = Obj("HealthBar", Obj("HealthBarBg", root, 0, 1.8f)).AddComponent<Image>();
             cb.HitBar = HitTexts("HitBar", root, 3, 2.2f);
             if (stats.Type == CharacterType.Ranger) cb.Bullet = Obj("Bullet", root, 0, 1f, false);
-
             GameObject range = Obj("range", root);
             range.AddComponent<Collider2D>().radius = stats.StopDistance + (stats.Type == CharacterType.Ranger ? 2f : 1f);
             range.AddComponent<TriggerReciever>().Behaviour = cb;
@@ -442,10 +391,12 @@ namespace GameHost
             UserInterface ui = Add<UserInterface>(uiGo);
             ui.InventoryUI = Add<InventoryUI>(Obj("InventoryUI", uiGo));
             ui.InventoryUI.slots = Enumerable.Range(0, 12).Select(i => new inventorySlot()).ToList();
-            ui.MapUI = Add<MapUI>(Obj("MapUI", uiGo));
+            GameObject mapGo = Obj("MapUI", uiGo);
+            ui.MapUI = Add<MapUI>(mapGo);
+            ui.MapUI.ChapterPanel = Panel("MapUI.ChapterPanel", mapGo, true, "MapUI.chapterButtons");
+            ui.MapUI.StagePanel = Panel("MapUI.StagePanel", mapGo, true, "MapUI.stageButtons", "MapUI.stageLabels");
             ui.MapUI.chapterButtons = chapters.Select(c => new ChapterButton { ChapterID = c.chapterID }).ToList();
             ui.PlayerUI = Add<PlayerUI>(Obj("PlayerUI", uiGo));
-
             ShopUI shop = ui.Shop = Add<ShopUI>(Obj("Shop", uiGo));
             shop.Product = new List<ProductItem>();
             for (int i = 1; i <= 3; i++) shop.Product.Add(new ProductItem { namaProduk = "Treasure " + i, productID = "treasure" + i });
@@ -454,46 +405,46 @@ namespace GameHost
             shop.gemShopButton = new Button[7];
             shop.battlePointShopButton = new Button[7];
             shop.chestShopButton = new Button[6];
-            shop.FreeGemTimer = 3600;
+            shop.FreeGemTimer = 3600; // seconds
             shop.FreeBPTimer = 1800;
             shop.FreeChestTimer = 7200;
-
-            ui.Chest = Add<ChestReward>(Obj("Chest", uiGo));
+            // Panels the code opens itself start hidden, with their content inside.
+            GameObject chestGo = Obj("Chest", uiGo);
+            ui.Chest = Add<ChestReward>(chestGo);
+            ui.Chest.ChestPopUpPanel = Panel("ChestReward.ChestPopUpPanel", chestGo, false, "ChestReward");
             ui.Chest.cardReward = new cardPop[8];
-            ui.InputNick = Add<InputNickname>(Obj("InputNick", uiGo));
-            ui.Fight = Add<FightUI>(Obj("Fight", uiGo));
-            ui.CharacterDetail = Add<CharacterDetail>(Obj("CharacterDetail", uiGo));
+            GameObject nickGo = Obj("InputNick", uiGo);
+            ui.InputNick = Add<InputNickname>(nickGo);
+            ui.InputNick.NicknamePanel = Panel("InputNickname.NicknamePanel", nickGo, true, "InputNickname");
+            GameObject fightGo = Obj("Fight", uiGo);
+            ui.Fight = Add<FightUI>(fightGo);
+            ui.Fight.FightPanel = Panel("FightUI.FightPanel", fightGo, false, "FightUI");
+            GameObject detailGo = Obj("CharacterDetail", uiGo);
+            ui.CharacterDetail = Add<CharacterDetail>(detailGo);
+            ui.CharacterDetail.PanelCharacterDetail = Panel("CharacterDetail.PanelCharacterDetail", detailGo, false, "CharacterDetail");
             ui.PlayServiceUI = Add<GPlayServiceUI>(Obj("PlayServiceUI", uiGo));
             ui.QuitGamePanel = Obj("UserInterface.QuitGamePanel", uiGo, 0, 0, false);
             ui.LoadingPanel = Obj("UserInterface.LoadingPanel", uiGo, 0, 0, false);
-
-            Add<CloudSaveManager>(Obj("CloudSaveManager"));
-
+            GameObject cloudGo = Obj("CloudSaveManager");
+            Add<CloudSaveManager>(cloudGo).panelCloudSave = Panel("CloudSaveManager.panelCloudSave", cloudGo, true, "CloudSaveManager");
             PVPManager pvp = Add<PVPManager>(Obj("PVPManager"));
             pvp.pvpStage = pvpStage;
-            pvp.BenderaDepan = new GameObject[11];
+            pvp.BenderaDepan = new GameObject[11]; // one flag per league
             pvp.BenderaDalem = new GameObject[11];
-            pvp.usernameLabel = new Text[10];
+            pvp.usernameLabel = new Text[10];     // the top ten
             pvp.trophyLabel = new Text[10];
-
             Add<LanguageUI>(Obj("LanguageUI"));
-
             // The sound toggles are Images whose Button the code fetches itself.
             GameObject soundGo = Obj("SoundUI");
             SoundUI sound = Add<SoundUI>(soundGo);
             sound.SFXButton = ButtonObj("SoundUI.SFXButton", soundGo).GetComponent<Image>();
             sound.BGMButton = ButtonObj("SoundUI.BGMButton", soundGo).GetComponent<Image>();
-
-            TutorialItemMenu tutorial = Add<TutorialItemMenu>(Obj("TutorialItemMenu"));
-            tutorial.TutorialItem = Load<List<tutorialItem>>("tutorial.json");
-
+            Add<TutorialItemMenu>(Obj("TutorialItemMenu")).TutorialItem = Load<List<tutorialItem>>("tutorial.json");
             Add<MapManager>(Obj("MapManager"));
-
             GameObject labels = Obj("Labels");
             LanguageLabel("PlayLabel", labels, "Play", "Main");
             LanguageLabel("ShopLabel", labels, "Shop", "Toko");
             LanguageLabel("InventoryLabel", labels, "Inventory", "Inventori");
-
             BackgroundOverlayOffset background = Add<BackgroundOverlayOffset>(Obj("Background"));
             background.Speed = 0.1f;
             background.OverlayMaterial = Asset<Material>("BackgroundOverlay");
@@ -505,14 +456,12 @@ namespace GameHost
             GameObject go = Obj(name, parent);
             go.AddComponent<Text>();
             LanguageText lt = Add<LanguageText>(go);
-            lt.ENG = eng;
+            lt.ENG = lt.THAI = lt.CHINA = lt.IRAN = eng;
             lt.IND = ind;
-            lt.THAI = eng;
-            lt.CHINA = eng;
-            lt.IRAN = eng;
         }
 
         // ------------------------------------------------------------------ MAIN
+        // The field runs from the player's base (x = -12) to the enemy's (x = +12), in six lanes.
         static readonly float[] Lanes = { -2.5f, -1.5f, -0.5f, 0.5f, 1.5f, 2.5f };
 
         static void BuildMain()
@@ -520,19 +469,26 @@ namespace GameHost
             GameObject bmGo = Obj("BattleManager");
             BattleManager bm = Add<BattleManager>(bmGo);
             bm.Commander = Add<CommanderManager>(Obj("Commander", bmGo));
-
             GameObject idleGo = Obj("IdlePos", bmGo);
             BattleIdlePosManager idle = bm.IdlePos = Add<BattleIdlePosManager>(idleGo);
+            GameObject miningGo = Obj("BattleMining", bmGo);
+            BattleMiningSiteManager mining = bm.BattleMining = Add<BattleMiningSiteManager>(miningGo);
             idle.HeroPos = new List<DefendPosition>();
             idle.EnemyPos = new List<DefendPosition>();
+            mining.teamMiningPos = new List<MiningSite>();
+            mining.enemyMiningPos = new List<MiningSite>();
             for (int i = 0; i < Lanes.Length; i++)
             {
-                idle.HeroPos.Add(new DefendPosition { pos = Point("BattleIdlePosManager.HeroPos[" + i + "].pos", idleGo, -8f - (i % 2) * 0.5f, Lanes[i]) });
-                idle.EnemyPos.Add(new DefendPosition { pos = Point("BattleIdlePosManager.EnemyPos[" + i + "].pos", idleGo, 8f + (i % 2) * 0.5f, Lanes[i]) });
+                string h = "BattleIdlePosManager.HeroPos[" + i + "]", e = "BattleIdlePosManager.EnemyPos[" + i + "]";
+                idle.HeroPos.Add(new DefendPosition { pos = Point(h + ".pos", idleGo, -8f - (i % 2) * 0.5f, Lanes[i]) });
+                idle.EnemyPos.Add(new DefendPosition { pos = Point(e + ".pos", idleGo, 8f + (i % 2) * 0.5f, Lanes[i]) });
+                h = "BattleMiningSiteManager.teamMiningPos[" + i + "]";
+                e = "BattleMiningSiteManager.enemyMiningPos[" + i + "]";
+                mining.teamMiningPos.Add(new MiningSite { pos = Point(h + ".pos", miningGo, -10f, Lanes[i]), miningPosition = Point(h + ".miningPosition", miningGo, -10.8f, Lanes[i]) });
+                mining.enemyMiningPos.Add(new MiningSite { pos = Point(e + ".pos", miningGo, 10f, Lanes[i]), miningPosition = Point(e + ".miningPosition", miningGo, 10.8f, Lanes[i]) });
             }
             idle.HeroRetreatPos = Point("BattleIdlePosManager.HeroRetreatPos", idleGo, -13f, 0);
             idle.EnemyRetreatPos = Point("BattleIdlePosManager.EnemyRetreatPos", idleGo, 13f, 0);
-
             GameObject spawnGo = Obj("Spawn", bmGo);
             SpawnerManager spawn = bm.Spawn = Add<SpawnerManager>(spawnGo);
             spawn.spawnPos = new Transform[3];
@@ -544,32 +500,15 @@ namespace GameHost
             }
             spawn.MaxPeoplePerTeam = 20;
             spawn.maximumMinerHero = 6;
-
             bm.EnemyAI = Add<EnemyAI>(Obj("EnemyAI", bmGo));
-            bm.EnemyAI.gold = 100;
             bm.TopPanel = Add<TopPanelManager>(Obj("TopPanel", bmGo));
-
-            GameObject miningGo = Obj("BattleMining", bmGo);
-            BattleMiningSiteManager mining = bm.BattleMining = Add<BattleMiningSiteManager>(miningGo);
-            mining.teamMiningPos = new List<MiningSite>();
-            mining.enemyMiningPos = new List<MiningSite>();
-            for (int i = 0; i < Lanes.Length; i++)
-            {
-                string t = "BattleMiningSiteManager.teamMiningPos[" + i + "]", e = "BattleMiningSiteManager.enemyMiningPos[" + i + "]";
-                mining.teamMiningPos.Add(new MiningSite { pos = Point(t + ".pos", miningGo, -10f, Lanes[i]), miningPosition = Point(t + ".miningPosition", miningGo, -10.8f, Lanes[i]) });
-                mining.enemyMiningPos.Add(new MiningSite { pos = Point(e + ".pos", miningGo, 10f, Lanes[i]), miningPosition = Point(e + ".miningPosition", miningGo, 10.8f, Lanes[i]) });
-            }
-
             bm.BattleInven = Add<BattleInventory>(Obj("BattleInven", bmGo));
-            bm.BattleInven.gold = 100;
-
+            bm.BattleInven.gold = bm.EnemyAI.gold = 100; // starting gold of each side
             GameObject fxGo = Obj("Effect", bmGo);
-            EffectManager fx = bm.Effect = Add<EffectManager>(fxGo);
-            fx.HitNormal = HitPool("EffectManager.HitNormal", fxGo, 8);
-            fx.HitGiant = HitPool("EffectManager.HitGiant", fxGo, 4);
-
+            bm.Effect = Add<EffectManager>(fxGo);
+            bm.Effect.HitNormal = HitPool("EffectManager.HitNormal", fxGo, 8);
+            bm.Effect.HitGiant = HitPool("EffectManager.HitGiant", fxGo, 4);
             bm.Map = ((MapType[])Enum.GetValues(typeof(MapType))).Select(m => new MapData { MapID = m }).ToList();
-
             GameObject buiGo = Obj("BattleUI");
             BattleUI bui = Add<BattleUI>(buiGo);
             bui.commanderUI = Add<CommanderUI>(Obj("CommanderUI", buiGo));
@@ -578,17 +517,13 @@ namespace GameHost
             bui.SpawnerUI.heroButon = new SpawnerButton[6];
             for (int i = 0; i < 6; i++) bui.SpawnerUI.heroButon[i] = SpawnButton("SpawnerUI.heroButon[" + i + "]", spawnerUiGo);
             bui.TopPanelUI = Add<TopPanelUI>(Obj("TopPanelUI", buiGo));
-
             GameObject uiGo = Obj("UserInterface");
             UserInterface ui = Add<UserInterface>(uiGo);
             ui.QuitGamePanel = Obj("UserInterface.QuitGamePanel", uiGo, 0, 0, false);
             ui.LoadingPanel = Obj("UserInterface.LoadingPanel", uiGo, 0, 0, false);
-
             BuildBase("HeroBase", true, -12f);
             BuildBase("EnemyBase", false, 12f);
-
-            GameObject cam = Obj("Main Camera", null, 0, 0);
-            cam.transform.position = new Vector3(0, 0, -10f);
+            GameObject cam = Obj("Main Camera");
             cam.tag = "MainCamera";
             cam.AddComponent<Camera>();
             FillAll();
@@ -637,13 +572,10 @@ namespace GameHost
             fb.bulletSpawner = Point(name + ".bulletSpawner", go, hero ? 0.8f : -0.8f, 1.5f);
             fb.Bullet = new GameObject[3];
             for (int i = 0; i < 3; i++) fb.Bullet[i] = Obj(name + ".Bullet[" + i + "]", go, 0, 1.5f, false);
-            GameObject particle = Obj(name + ".DestroyedParticle", go);
-            particle.AddComponent<ParticleSystem>();
-            fb.DestroyedParticle = particle;
-            GameObject bar = Obj(name + ".HealthBarBg", go, 0, 3f);
-            fb.HealthBar = Obj(name + ".HealthBar", bar).AddComponent<Image>();
+            fb.DestroyedParticle = Obj(name + ".DestroyedParticle", go);
+            fb.DestroyedParticle.AddComponent<ParticleSystem>();
+            fb.HealthBar = Obj(name + ".HealthBar", Obj(name + ".HealthBarBg", go, 0, 3f)).AddComponent<Image>();
             fb.HitBar = HitTexts(name + ".HitBar", go, 4, 3.5f);
-
             GameObject range = Obj("range", go);
             range.AddComponent<Collider2D>().radius = 4f;
             Add<TriggerRecieverFountain>(range).Behaviour = fb;
@@ -651,23 +583,17 @@ namespace GameHost
 
         // ------------------------------------------------------------------ finding objects
         /// <summary>Every object of the loaded scenes (DontDestroyOnLoad included), parents first.</summary>
-        public static IEnumerable<GameObject> AllObjects()
+        public static List<GameObject> AllObjects()
         {
-            HashSet<GameObject> seen = new HashSet<GameObject>();
             List<GameObject> result = new List<GameObject>();
-            foreach (GameObject go in EngineLoop.Objects.ToList())
-            {
-                if (go == null) continue;
-                Transform top = go.transform;
-                while (top.parent != null) top = top.parent;
-                Walk(top, seen, result);
-            }
+            HashSet<GameObject> seen = new HashSet<GameObject>();
+            foreach (GameObject go in EngineLoop.Objects.Where(g => g.transform.parent == null)) Walk(go.transform, seen, result);
             return result;
         }
 
         static void Walk(Transform t, HashSet<GameObject> seen, List<GameObject> result)
         {
-            if (t == null || !seen.Add(t.gameObject)) return;
+            if (!seen.Add(t.gameObject)) return;
             result.Add(t.gameObject);
             for (int i = 0; i < t.childCount; i++) Walk(t.GetChild(i), seen, result);
         }
@@ -675,39 +601,32 @@ namespace GameHost
         /// <summary>An active object by name, else an inactive one of a loaded scene, else null.</summary>
         public static GameObject Find(string name)
         {
-            GameObject inactive = null;
-            foreach (GameObject go in AllObjects())
-            {
-                if (go.name != name) continue;
-                if (go.activeInHierarchy) return go;
-                if (inactive == null) inactive = go;
-            }
-            return inactive;
+            List<GameObject> named = AllObjects().Where(g => g.name == name).ToList();
+            return named.FirstOrDefault(g => g.activeInHierarchy) ?? named.FirstOrDefault();
         }
 
         // ------------------------------------------------------------------ commands (player input)
-        static bool quitDone;
         public const int FramesAfterCommand = 3;
 
+        /// <summary>Runs one typed command, then a few frames; false once the game has quit.</summary>
         public static bool Command(string line, TextWriter output)
         {
-            if (quitDone) return false;
-            line = (line ?? string.Empty).Trim();
-            if (line.Length == 0 || line.StartsWith("#")) return true;
+            if (EngineLoop.QuitRequested) return false;
             string rest;
-            string verb = NextWord(line, out rest).ToLowerInvariant();
+            string verb = NextWord((line ?? "").Trim(), out rest).ToLowerInvariant();
+            if (verb.Length == 0 || verb.StartsWith("#")) return true;
             try
             {
                 switch (verb)
                 {
-                    case "click": Click(rest, output); break;
+                    case "click": Click(rest.Trim(), output); break;
                     case "send": Send(rest, output); break;
                     case "type": TypeText(rest, output); break;
                     case "tap": Input.SetMouseButtonDown(0); break;
                     case "key": Input.SetKeyDown(Enum.Parse<KeyCode>(rest.Trim(), true)); break;
                     case "wait": EngineLoop.Run(float.Parse(rest.Trim(), CultureInfo.InvariantCulture)); break;
                     case "show": Show(output); break;
-                    case "quit": Application.Quit(); quitDone = true; break;
+                    case "quit": Application.Quit(); break;
                     default: output.WriteLine("unknown command: " + verb); return true;
                 }
             }
@@ -715,40 +634,36 @@ namespace GameHost
             {
                 output.WriteLine("error: " + verb + ": " + (e.InnerException ?? e).Message);
             }
-            for (int i = 0; i < FramesAfterCommand; i++) EngineLoop.Tick();
-            return !quitDone;
+            for (int i = 0; i < FramesAfterCommand && !EngineLoop.QuitRequested; i++) EngineLoop.Tick();
+            return !EngineLoop.QuitRequested;
         }
 
         static string NextWord(string s, out string rest)
         {
             s = s.TrimStart();
             int space = s.IndexOf(' ');
-            if (space < 0) { rest = string.Empty; return s; }
-            rest = s.Substring(space + 1);
-            return s.Substring(0, space);
+            rest = space < 0 ? "" : s.Substring(space + 1);
+            return space < 0 ? s : s.Substring(0, space);
         }
 
-        static void Click(string rest, TextWriter output)
+        static void Click(string name, TextWriter output)
         {
-            string name = rest.Trim();
             List<GameObject> named = AllObjects().Where(g => g.name == name).ToList();
-            if (named.Count == 0) { output.WriteLine("unknown name: " + name); return; }
             Button button = named.Where(g => g.activeInHierarchy).Select(g => g.GetComponent<Button>())
-                .FirstOrDefault(b => b != null && b.interactable);
-            if (button == null) { output.WriteLine("not an active, interactable button: " + name); return; }
-            button.onClick.Invoke();
+                .FirstOrDefault(b => b != null && b.interactable && b.enabled);
+            if (named.Count == 0) output.WriteLine("unknown name: " + name);
+            else if (button == null) output.WriteLine("not an active, interactable button: " + name);
+            else button.onClick.Invoke();
         }
 
         static void Send(string rest, TextWriter output)
         {
-            string name = NextWord(rest, out rest);
-            string method = NextWord(rest, out rest);
+            string name = NextWord(rest, out rest), method = NextWord(rest, out rest), arg = rest.Trim();
             GameObject go = Find(name);
-            if (go == null) { output.WriteLine("unknown name: " + name); return; }
-            if (method.Length == 0) { output.WriteLine("send: no method"); return; }
-            string arg = rest.Trim();
             int number;
-            if (arg.Length == 0) go.SendMessage(method);
+            if (go == null) output.WriteLine("unknown name: " + name);
+            else if (method.Length == 0) output.WriteLine("send: no method given");
+            else if (arg.Length == 0) go.SendMessage(method);
             else if (int.TryParse(arg, NumberStyles.Integer, CultureInfo.InvariantCulture, out number)) go.SendMessage(method, number);
             else if (arg == "true" || arg == "false") go.SendMessage(method, arg == "true");
             else go.SendMessage(method, arg);
@@ -767,12 +682,11 @@ namespace GameHost
         /// <summary>Every active, enabled Text as "NAME: TEXT", one per line.</summary>
         public static void Show(TextWriter output)
         {
-            foreach (GameObject go in AllObjects())
+            foreach (GameObject go in AllObjects().Where(g => g.activeInHierarchy))
             {
-                if (!go.activeInHierarchy) continue;
                 Text text = go.GetComponent<Text>();
-                if (text == null || !text.enabled) continue;
-                output.WriteLine(go.name + ": " + (text.text ?? string.Empty).Replace("\r", "").Replace("\n", " "));
+                if (text != null && text.enabled)
+                    output.WriteLine(go.name + ": " + (text.text ?? "").Replace("\r", "").Replace("\n", " "));
             }
         }
     }

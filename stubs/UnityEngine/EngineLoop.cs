@@ -380,12 +380,17 @@ namespace UnityEngine
                     now[key] = (a, b);
                     (contacts.ContainsKey(key) ? stay : enter).Add((a, b));
                 }
-            var exit = contacts.Where(kv => !now.ContainsKey(kv.Key) && kv.Value.Item1.running && kv.Value.Item2.running)
-                               .Select(kv => kv.Value).ToList();
+            // A pair that stops touching, also because one side was deactivated or destroyed, exits.
+            var exit = contacts.Where(kv => !now.ContainsKey(kv.Key)).Select(kv => kv.Value).ToList();
             contacts = now;
             foreach (var (a, b) in enter) Pair(a, b, "OnTriggerEnter2D");
             foreach (var (a, b) in stay) Pair(a, b, "OnTriggerStay2D");
-            foreach (var (a, b) in exit) Pair(a, b, "OnTriggerExit2D");
+            foreach (var (a, b) in exit) { Exit(a, b); Exit(b, a); }
+        }
+
+        static void Exit(Collider2D to, Collider2D other)
+        {
+            if (!to.destroyed && to.running) Send(to.go, "OnTriggerExit2D", other, true, SendMessageOptions.DontRequireReceiver);
         }
 
         static void Pair(Collider2D a, Collider2D b, string message)

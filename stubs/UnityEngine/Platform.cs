@@ -130,21 +130,24 @@ namespace UnityEngine
         public void AddField(string fieldName, int i) => AddField(fieldName, i.ToString(CultureInfo.InvariantCulture));
     }
 
-    // Starts the form POST at once on a background task; isDone when it finished (text empty and error set on failure).
+    // Starts the form POST at once on a background task; isDone once it finished (text empty and error set on failure).
     // Honours http_proxy / HTTP_PROXY, read at each request.
     public class WWW
     {
         volatile bool done;
         string body = "", failure;
 
-        public bool isDone => done;
+        readonly Task request;
+
+        // The frame waits for the answer (at most 10 s), so a request is done on the frame that asks.
+        public bool isDone { get { if (!done) request.Wait(TimeSpan.FromSeconds(10)); return done; } }
         public string text => done ? body : "";
         public string error => done ? failure : null;
 
         public WWW(string url, WWWForm form)
         {
             var fields = form.fields.ToArray();
-            Task.Run(async () =>
+            request = Task.Run(async () =>
             {
                 try
                 {
