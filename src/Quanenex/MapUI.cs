@@ -36,6 +36,7 @@ namespace Quanenex
             for (int i = 0; i < stageButtons.Length; i++)
             {
                 stageButtons[i].gameObject.SetActive(i < openedStages.Count);
+                stageLabels[i].gameObject.SetActive(i < openedStages.Count);
                 if (i >= openedStages.Count)
                     continue;
                 StageResourcesValue stage = openedStages[i];
