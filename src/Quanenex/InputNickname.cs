@@ -20,11 +20,8 @@ namespace Quanenex
 
         public void SetNickname()
         {
-            string nickname = NicknameInput.text.Trim();
-            if (string.IsNullOrEmpty(nickname))
-                return;
-            GM.Data.SaveData.userID = nickname;
-            GM.Data.SaveData.uniqueID = GM.Data.generateUniqueID(nickname, 6);
+            GM.Data.SaveData.userID = NicknameInput.text;
+            GM.Data.SaveData.uniqueID = GM.Data.generateUniqueID(NicknameInput.text, 6);
             NicknamePanel.SetActive(false);
         }
     }
