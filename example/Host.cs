@@ -426,7 +426,9 @@ namespace GameHost
             ui.QuitGamePanel = Obj("UserInterface.QuitGamePanel", uiGo, 0, 0, false);
             ui.LoadingPanel = Obj("UserInterface.LoadingPanel", uiGo, 0, 0, false);
             GameObject cloudGo = Obj("CloudSaveManager");
-            Add<CloudSaveManager>(cloudGo).panelCloudSave = Panel("CloudSaveManager.panelCloudSave", cloudGo, true, "CloudSaveManager");
+            CloudSaveManager cloud = Add<CloudSaveManager>(cloudGo);
+            cloud.panelCloudSave = Panel("CloudSaveManager.panelCloudSave", cloudGo, true, "CloudSaveManager");
+            cloud.LoadedRestart = Obj("CloudSaveManager.LoadedRestart", cloudGo, 0, 0, false); // shown only after a load
             PVPManager pvp = Add<PVPManager>(Obj("PVPManager"));
             pvp.pvpStage = pvpStage;
             pvp.BenderaDepan = new GameObject[11]; // one flag per league
