@@ -439,7 +439,14 @@ namespace GameHost
             SoundUI sound = Add<SoundUI>(soundGo);
             sound.SFXButton = ButtonObj("SoundUI.SFXButton", soundGo).GetComponent<Image>();
             sound.BGMButton = ButtonObj("SoundUI.BGMButton", soundGo).GetComponent<Image>();
-            Add<TutorialItemMenu>(Obj("TutorialItemMenu")).TutorialItem = Load<List<tutorialItem>>("tutorial.json");
+            GameObject tutorialGo = Obj("TutorialItemMenu");
+            List<tutorialItem> steps = Add<TutorialItemMenu>(tutorialGo).TutorialItem = Load<List<tutorialItem>>("tutorial.json");
+            // A step's highlight and info start hidden; the step shows them when it opens.
+            for (int i = 0; i < steps.Count; i++)
+            {
+                steps[i].Highlight = Obj("TutorialItemMenu.TutorialItem[" + i + "].Highlight", tutorialGo, 0, 0, false).AddComponent<Image>();
+                steps[i].Info = Obj("TutorialItemMenu.TutorialItem[" + i + "].Info", tutorialGo, 0, 0, false);
+            }
             Add<MapManager>(Obj("MapManager"));
             GameObject labels = Obj("Labels");
             LanguageLabel("PlayLabel", labels, "Play", "Main");

@@ -73,28 +73,24 @@ namespace Quanenex
 				chestShopButton[i].onClick.AddListener(() => { BuyChestListener(id); });
 			}
 
-			// A won battle grants the card, battle points and XP here, before the popup is built,
-			// so the popup shows what was already added.
+			// A won battle grants the card, battle points and XP here, and the popup shows them.
 			if (GM.Stages.winBattle)
 			{
-				GM.Resources.AddCardToData(GM.Stages.Reward.CharacterID, GM.Stages.Reward.Frame);
 				GM.Inventory.addBP (GM.Stages.Reward.BattlePoint);
 				GM.Inventory.addExp(GM.Stages.Reward.Xp);
 
 				// Reward Chest
 				chestPrize chestPrize = new chestPrize ();
-				// The text "empty" marks a reward with no card; the card is still passed to
-				// AddCardToData above, and only the popup entry is skipped.
+				// The text "empty" marks a reward with no card.
 				if (GM.Stages.Reward.CharacterID != "empty")
 				{
 					cardReward card = new cardReward ();
 					card.frame = GM.Stages.Reward.Frame;
 					card.icon = GM.Resources.GetCharacterIcon (GM.Stages.Reward.CharacterID);
-					// This runs after AddCardToData has already given the card, so whether isNew
-					// can still be true depends on how isAlreadyHave treats the card just added.
 					if (!GM.Resources.isAlreadyHave (GM.Stages.Reward.CharacterID))
 						card.isNew = true;
 					chestPrize.cards.Add (card);
+					GM.Resources.AddCardToData(GM.Stages.Reward.CharacterID, GM.Stages.Reward.Frame);
 				}
 
 				chestPrize.bp = false;
@@ -123,20 +119,20 @@ namespace Quanenex
 
 				UI.Chest.OpenChestPopUpPanel (chestPrize);
 				chestPrize = null;
-				// Clearing the flag stops the next load of this screen from granting the same
-				// rewards again.
+				// Clearing the flag and the stage stops the next load of this screen from granting
+				// the same rewards again.
 				GM.Stages.winBattle = false;
+				GM.Stages.setCurrentStage(null);
 			
 			}else{
-				// A lost battle only pays out in PvP, with XP shown and trophies applied; no card
+				// A lost battle only pays out in PvP, with XP given and trophies applied; no card
 				// or battle points are given.
 				if (GM.Stages.currentStage != null){
 					if(GM.Stages.currentStage.pvp){
 						// Reward Chest
 						chestPrize chestPrize = new chestPrize ();
 
-						// XP is only listed in the popup here; unlike the win branch, it is not
-						// added to the inventory in this method.
+						GM.Inventory.addExp(GM.Stages.Reward.Xp);
 						chestPrize.xp = false;
 						if (GM.Stages.Reward.Xp != 0)
 						{
@@ -155,6 +151,7 @@ namespace Quanenex
 						UI.Chest.OpenChestPopUpPanel (chestPrize);
 						chestPrize = null;
 						GM.Stages.winBattle = false;
+						GM.Stages.setCurrentStage(null);
 					}
 				}
 			}
@@ -433,18 +430,10 @@ namespace Quanenex
 
 			//common reward
 			lCards = GM.Resources.GetCharacterByRank(CharacterRank.Normal, 1);
-			for (int i = 0; i < lCards.Count; i++)
-			{
-				GM.Resources.AddCardToData(lCards[i].ID, frame);
-				Debug.Log(lCards[i].ID + " with " + frame + " Frame, succesfully added");
-			}
-
 			GM.Inventory.addBP(bp);
 			Debug.Log(bp + " also added");
 
 			chestPrize toChest = new chestPrize();
-			// Cards are given in the loop above before this one reads isAlreadyHave, so both loops
-			// rely on the same list order.
 			for (int i = 0; i < lCards.Count; i++)
 			{
 				cardReward carReward = new cardReward();
@@ -453,6 +442,11 @@ namespace Quanenex
 				if (!GM.Resources.isAlreadyHave(lCards[i].ID))
 					carReward.isNew = true;
 				toChest.cards.Add(carReward);
+			}
+			for (int i = 0; i < lCards.Count; i++)
+			{
+				GM.Resources.AddCardToData(lCards[i].ID, frame);
+				Debug.Log(lCards[i].ID + " with " + frame + " Frame, succesfully added");
 			}
 			Debug.Log("aha : "+toChest.cards.Count);
 			toChest.bp = true;
@@ -476,12 +470,6 @@ namespace Quanenex
 
 			//common reward
 			lCards = GM.Resources.GetCharacterByRank(CharacterRank.Normal, 1);
-			for (int i = 0; i < lCards.Count; i++)
-			{
-				GM.Resources.AddCardToData(lCards[i].ID, frame);
-				Debug.Log(lCards[i].ID + " with " + frame + " Frame, succesfully added");
-			}
-
 			GM.Inventory.addBP(bp);
 			Debug.Log(bp + " also added");
 
@@ -494,6 +482,11 @@ namespace Quanenex
 				if (!GM.Resources.isAlreadyHave(lCards[i].ID))
 					carReward.isNew = true;
 				toChest.cards.Add(carReward);
+			}
+			for (int i = 0; i < lCards.Count; i++)
+			{
+				GM.Resources.AddCardToData(lCards[i].ID, frame);
+				Debug.Log(lCards[i].ID + " with " + frame + " Frame, succesfully added");
 			}
 			toChest.bp = true;
 			toChest.bpAmount = bp;
@@ -524,14 +517,6 @@ namespace Quanenex
 				lCards.Add(lTmpCardsRare[i]);
 			}
 
-			for (int i = 0; i < lCards.Count; i++)
-			{
-				GM.Resources.AddCardToData(lCards[i].ID, frame);
-				// The log prints the constant rather than frame; the two values match only while
-				// frame is set from HARGA_CHEST_BASIC.
-				Debug.Log(lCards[i].ID + " with " + HARGA_CHEST_BASIC + " Frame, succesfully added");
-			}
-
 			GM.Inventory.addBP(bp);
 			Debug.Log(bp + " also added");
 
@@ -545,6 +530,13 @@ namespace Quanenex
 				if (!GM.Resources.isAlreadyHave(lCards[i].ID))
 					carReward.isNew = true;
 				toChest.cards.Add(carReward);
+			}
+			for (int i = 0; i < lCards.Count; i++)
+			{
+				GM.Resources.AddCardToData(lCards[i].ID, frame);
+				// The log prints the constant rather than frame; the two values match only while
+				// frame is set from HARGA_CHEST_BASIC.
+				Debug.Log(lCards[i].ID + " with " + HARGA_CHEST_BASIC + " Frame, succesfully added");
 			}
 			toChest.bp = true;
 			toChest.bpAmount = bp;
@@ -581,12 +573,6 @@ namespace Quanenex
 				lCards.Add(lTmpCardsExc[i]);
 			}
 
-			for (int i = 0; i < lCards.Count; i++)
-			{
-				GM.Resources.AddCardToData(lCards[i].ID, frame);
-				Debug.Log(lCards[i].ID + " with " + HARGA_CHEST_BASIC + " Frame, succesfully added");
-			}
-
 			GM.Inventory.addBP(bp);
 			Debug.Log(bp + " also added");
 
@@ -600,6 +586,11 @@ namespace Quanenex
 				if (!GM.Resources.isAlreadyHave(lCards[i].ID))
 					carReward.isNew = true;
 				toChest.cards.Add(carReward);
+			}
+			for (int i = 0; i < lCards.Count; i++)
+			{
+				GM.Resources.AddCardToData(lCards[i].ID, frame);
+				Debug.Log(lCards[i].ID + " with " + HARGA_CHEST_BASIC + " Frame, succesfully added");
 			}
 			toChest.bp = true;
 			toChest.bpAmount = bp;
@@ -636,12 +627,6 @@ namespace Quanenex
 				lCards.Add(lTmpCardsExc[i]);
 			}
 
-			for (int i = 0; i < lCards.Count; i++)
-			{
-				GM.Resources.AddCardToData(lCards[i].ID, frame);
-				Debug.Log(lCards[i].ID + " with " + frame + " Frame, succesfully added");
-			}
-
 			GM.Inventory.addBP(bp);
 			Debug.Log(bp + " also added");
 
@@ -655,6 +640,11 @@ namespace Quanenex
 				if (!GM.Resources.isAlreadyHave(lCards[i].ID))
 					carReward.isNew = true;
 				toChest.cards.Add(carReward);
+			}
+			for (int i = 0; i < lCards.Count; i++)
+			{
+				GM.Resources.AddCardToData(lCards[i].ID, frame);
+				Debug.Log(lCards[i].ID + " with " + frame + " Frame, succesfully added");
 			}
 			toChest.bp = true;
 			toChest.bpAmount = bp;
@@ -672,12 +662,6 @@ namespace Quanenex
 			List<CharacterStatsValue> lCards = new List<CharacterStatsValue>();
 
 			lCards = GM.Resources.GetCharacterByRank(CharacterRank.Jawara, 1);
-			for (int i = 0; i < lCards.Count; i++)
-			{
-				GM.Resources.AddCardToData(lCards[i].ID, frame);
-				Debug.Log(lCards[i].ID + " with " + frame + " Frame, succesfully added");
-			}
-
 			GM.Inventory.addBP(bp);
 			Debug.Log(bp + " also added");
 
@@ -691,6 +675,11 @@ namespace Quanenex
 				if (!GM.Resources.isAlreadyHave(lCards[i].ID))
 					carReward.isNew = true;
 				toChest.cards.Add(carReward);
+			}
+			for (int i = 0; i < lCards.Count; i++)
+			{
+				GM.Resources.AddCardToData(lCards[i].ID, frame);
+				Debug.Log(lCards[i].ID + " with " + frame + " Frame, succesfully added");
 			}
 			toChest.bp = true;
 			toChest.bpAmount = bp;

@@ -23,8 +23,8 @@ namespace Quanenex
 		}
 
 		/// <summary>
-		/// Ignores clicks for any ID but the current step's. saveState is read after LoadNext may
-		/// have moved to the next step, so that step's setting applies.
+		/// Ignores clicks for any ID but the current step's. The step saves as its saveState says,
+		/// then LoadNext moves to the next step.
 		/// </summary>
 		public void tutorialClicked(string id)
 		{
@@ -44,11 +44,6 @@ namespace Quanenex
 					}
 				}
 				
-				if(currentTutorial.LoadNext)
-				{
-					MoveNextTutorialID();
-				}
-
 				if(currentTutorial.saveState != saveType.NoSave)
 				{
 					if(currentTutorial.saveState == saveType.saveThisState)
@@ -60,6 +55,11 @@ namespace Quanenex
 					{
 						GM.Data.SaveData.SavedTutorial = currentTutorial.nextTutorialID;
 					}
+				}
+
+				if(currentTutorial.LoadNext)
+				{
+					MoveNextTutorialID();
 				}
 			}
 		}
