@@ -23,8 +23,8 @@ namespace Quanenex
 		}
 
 		/// <summary>
-		/// Ignores clicks for any ID but the current step's. The step saves as its saveState says,
-		/// then LoadNext moves to the next step.
+		/// Ignores clicks for any ID but the current step's. saveState is read after LoadNext may
+		/// have moved to the next step, so that step's setting applies.
 		/// </summary>
 		public void tutorialClicked(string id)
 		{
@@ -44,6 +44,11 @@ namespace Quanenex
 					}
 				}
 				
+				if(currentTutorial.LoadNext)
+				{
+					MoveNextTutorialID();
+				}
+
 				if(currentTutorial.saveState != saveType.NoSave)
 				{
 					if(currentTutorial.saveState == saveType.saveThisState)
@@ -55,11 +60,6 @@ namespace Quanenex
 					{
 						GM.Data.SaveData.SavedTutorial = currentTutorial.nextTutorialID;
 					}
-				}
-
-				if(currentTutorial.LoadNext)
-				{
-					MoveNextTutorialID();
 				}
 			}
 		}
