@@ -422,6 +422,9 @@ namespace GameHost
             GameObject detailGo = Obj("CharacterDetail", uiGo);
             ui.CharacterDetail = Add<CharacterDetail>(detailGo);
             ui.CharacterDetail.PanelCharacterDetail = Panel("CharacterDetail.PanelCharacterDetail", detailGo, false, "CharacterDetail");
+            GameObject idleModel = Obj("CharacterDetail.IdleChar[0].Model[0].theObject", ui.CharacterDetail.PanelCharacterDetail);
+            Add<CharacterMotion>(idleModel).gameObject.AddComponent<Animator>();
+            ui.CharacterDetail.IdleChar.Add(new IdleCharacter { CharacterID = "Gareng", Model = new List<CharacterIdleLevel> { new CharacterIdleLevel { level = 1, theObject = idleModel } } });
             ui.PlayServiceUI = Add<GPlayServiceUI>(Obj("PlayServiceUI", uiGo));
             ui.QuitGamePanel = Obj("UserInterface.QuitGamePanel", uiGo, 0, 0, false);
             ui.LoadingPanel = Obj("UserInterface.LoadingPanel", uiGo, 0, 0, false);
@@ -526,6 +529,9 @@ namespace GameHost
             GameObject cam = Obj("Main Camera");
             cam.tag = "MainCamera";
             cam.AddComponent<Camera>();
+            Follow sky = Add<Follow>(Obj("Sky"));
+            sky.target = cam.transform;
+            sky.offset = new Vector3(0, 0, 10);
             FillAll();
         }
 
@@ -537,6 +543,8 @@ namespace GameHost
                 pool[i] = Obj(name + "[" + i + "]", parent, 0, 0, false);
                 pool[i].AddComponent<ParticleSystem>().duration = 0.6f;
                 Add<CFX_AutoDestructShuriken>(pool[i]).OnlyDeactivate = true;
+                Add<CFX_ShurikenThreadFix>(pool[i]);
+                Add<CFX_AutoRotate>(pool[i]).rotation = new Vector3(0, 0, 180);
             }
             return pool;
         }
@@ -573,8 +581,10 @@ namespace GameHost
             fb.Bullet = new GameObject[3];
             for (int i = 0; i < 3; i++) fb.Bullet[i] = Obj(name + ".Bullet[" + i + "]", go, 0, 1.5f, false);
             fb.DestroyedParticle = Obj(name + ".DestroyedParticle", go);
-            fb.DestroyedParticle.AddComponent<ParticleSystem>();
+            Add<CFX_AutodestructWhenNoChildren>(fb.DestroyedParticle);
+            Add<CFX2_AutoRotate>(Add<CFX_AutoDestructShuriken>(Obj(name + ".DestroyedParticle.Debris", fb.DestroyedParticle)).gameObject);
             fb.HealthBar = Obj(name + ".HealthBar", Obj(name + ".HealthBarBg", go, 0, 3f)).AddComponent<Image>();
+            Add<BillBoard>(fb.HealthBar.transform.parent.gameObject);
             fb.HitBar = HitTexts(name + ".HitBar", go, 4, 3.5f);
             GameObject range = Obj("range", go);
             range.AddComponent<Collider2D>().radius = 4f;
