@@ -136,7 +136,6 @@ namespace GameHost
         static T Asset<T>(string name) where T : UnityEngine.Object, new() => (T)Named(new T(), name);
         static UnityEngine.Object Named(UnityEngine.Object asset, string name) { asset.name = name; return asset; }
 
-        static Text Label(string name, GameObject parent) => Obj(name, parent).AddComponent<Text>();
         static Transform Point(string name, GameObject parent, float x, float y) => Obj(name, parent, x, y).transform;
 
         static Button ButtonObj(string name, GameObject parent)
@@ -311,7 +310,7 @@ namespace GameHost
             GameObject loadGo = Obj("Loading", root);
             LoadingManager loading = gm.Loading = Add<LoadingManager>(loadGo);
             loading.LoadingPanel = Obj("LoadingManager.LoadingPanel", loadGo);
-            loading.LoadingText = Label("LoadingManager.LoadingText", loading.LoadingPanel);
+            loading.LoadingText = Obj("LoadingManager.LoadingText", loading.LoadingPanel).AddComponent<Text>();
             loading.LoadingImage = new GameObject[3];
             for (int i = 0; i < 3; i++) loading.LoadingImage[i] = Obj("LoadingManager.LoadingImage[" + i + "]", loading.LoadingPanel);
             gm.Tutorial = Add<TutorialManager>(Obj("Tutorial", root));
@@ -562,14 +561,10 @@ namespace GameHost
         {
             Button button = ButtonObj(name, parent);
             GameObject go = button.gameObject;
-            SpawnerButton sb = Add<SpawnerButton>(go);
+            // Its Button and Image are its own; the filler makes the rest inside it.
+            SpawnerButton sb = Add<SpawnerButton>(go, name);
             sb.spawn = button;
             sb.icon = go.GetComponent<Image>();
-            sb.Cooldown = Obj(name + ".Cooldown", go).AddComponent<Image>();
-            sb.labelStack = Label(name + ".labelStack", go);
-            sb.labelGold = Label(name + ".labelGold", go);
-            sb.labelLevel = Label(name + ".labelLevel", go);
-            sb.Cancel = ButtonObj(name + ".Cancel", go);
             return sb;
         }
 
@@ -583,9 +578,6 @@ namespace GameHost
             fb.atkSpeed = 1.5f;
             fb.bulletSpeed = 15f;
             fb.hitDistance = 0.5f;
-            fb.FountainObject = Obj(name + ".FountainObject", go).AddComponent<SpriteRenderer>();
-            fb.DefaultSkin = Asset<Sprite>(name + ".DefaultSkin");
-            fb.BrokenSkin = Asset<Sprite>(name + ".BrokenSkin");
             fb.bulletSpawner = Point(name + ".bulletSpawner", go, hero ? 0.8f : -0.8f, 1.5f);
             fb.Bullet = new GameObject[3];
             for (int i = 0; i < 3; i++) fb.Bullet[i] = Obj(name + ".Bullet[" + i + "]", go, 0, 1.5f, false);
