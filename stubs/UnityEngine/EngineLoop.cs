@@ -179,11 +179,7 @@ namespace UnityEngine
                 c.EngineEnable();
                 if (c is MonoBehaviour) Call(c, "OnEnable");
             }
-            else if (!want && c.running)
-            {
-                c.running = false;
-                if (c is MonoBehaviour) Call(c, "OnDisable");
-            }
+            else if (!want) StopRunning(c);
             if (!On(g) && c is MonoBehaviour mb) StopAll(mb);
         }
 
@@ -201,7 +197,7 @@ namespace UnityEngine
                     Debug.LogError("Destroying the transform component is not permitted. Destroy the GameObject instead.");
                     break;
                 case Component c:
-                    if (c.running) { c.running = false; if (c is MonoBehaviour) Call(c, "OnDisable"); }
+                    StopRunning(c);
                     if (c is MonoBehaviour mb) StopAll(mb);
                     c.destroyed = true;
                     c.go?.components.Remove(c);
@@ -214,9 +210,16 @@ namespace UnityEngine
 
         static void Disable(GameObject g)
         {
-            foreach (var c in g.components.ToArray())
-                if (c.running) { c.running = false; if (c is MonoBehaviour) Call(c, "OnDisable"); }
+            foreach (var c in g.components.ToArray()) StopRunning(c);
             foreach (var t in g.transform.children.ToArray()) Disable(t.go);
+        }
+
+        // A running component stops: OnDisable.
+        static void StopRunning(Component c)
+        {
+            if (!c.running) return;
+            c.running = false;
+            if (c is MonoBehaviour) Call(c, "OnDisable");
         }
 
         static void MarkDead(GameObject g)
