@@ -14,7 +14,6 @@ namespace UnityEngine.Advertisements
     public static class Advertisement
     {
         public static bool isInitialized;
-        public static int ShowCount;
 
         public static void Initialize(string gameId, bool testMode)
         {
@@ -28,7 +27,6 @@ namespace UnityEngine.Advertisements
 
         public static void Show(string placementId, ShowOptions options)
         {
-            ShowCount++;
             if (options != null && options.resultCallback != null)
                 options.resultCallback(ShowResult.Finished);
         }

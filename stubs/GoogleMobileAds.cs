@@ -43,11 +43,6 @@ namespace GoogleMobileAds.Api
             AdUnitId = adUnitId;
         }
 
-        public bool IsLoaded()
-        {
-            return loaded;
-        }
-
         public void LoadAd(AdRequest request)
         {
             loaded = true;

@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine's built-in components (Collider2D, Animator, ParticleSystem, AudioSource,
 // SpriteRenderer, Camera, CanvasGroup, SortingGroup): only what the game's scripts call, plus the
-// read-back members a host or test needs (Animator.AddEvent/TriggerCount, AudioSource.played, ...).
+// read-back members a host or test needs (Animator.AddEvent/triggers, AudioSource.played, ...).
 using System.Collections.Generic;
 using System.Linq;
 
@@ -13,19 +13,14 @@ namespace UnityEngine
     {
         readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
         readonly Dictionary<string, float> floats = new Dictionary<string, float>();
-        readonly Dictionary<string, int> ints = new Dictionary<string, int>();
-        readonly Dictionary<string, bool> pendingTriggers = new Dictionary<string, bool>();
         readonly List<(string trigger, string message, object argument)> events = new List<(string, string, object)>();
         public List<string> triggers = new List<string>();   // every SetTrigger, in order
 
         // Host API: when `trigger` is set, SendMessage(message[, argument]) to this GameObject, as a clip's event would.
         public void AddEvent(string trigger, string message, object argument = null) => events.Add((trigger, message, argument));
-        public int TriggerCount(string name) => triggers.Count(t => t == name);
-        public bool IsTriggerSet(string name) => pendingTriggers.TryGetValue(name, out var v) && v;
 
         public void SetTrigger(string name)
         {
-            pendingTriggers[name] = true;
             triggers.Add(name);
             if (go == null) return;
             foreach (var e in events.ToArray())
@@ -35,13 +30,10 @@ namespace UnityEngine
                     else go.SendMessage(e.message, e.argument, SendMessageOptions.DontRequireReceiver);
                 }
         }
-        public void ResetTrigger(string name) => pendingTriggers[name] = false;
         public void SetBool(string name, bool value) => bools[name] = value;
         public bool GetBool(string name) => bools.TryGetValue(name, out var v) && v;
         public void SetFloat(string name, float value) => floats[name] = value;
         public float GetFloat(string name) => floats.TryGetValue(name, out var v) ? v : 0f;
-        public void SetInteger(string name, int value) => ints[name] = value;
-        public int GetInteger(string name) => ints.TryGetValue(name, out var v) ? v : 0;
     }
 
     // Alive for `duration` seconds of scaled time after its object becomes active or after Play.

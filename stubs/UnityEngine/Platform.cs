@@ -118,8 +118,6 @@ namespace UnityEngine
         public static int GetInt(string key) => GetInt(key, 0);
         public static int GetInt(string key, int defaultValue) => S.ints.TryGetValue(key, out var v) ? v : defaultValue;
         public static void SetInt(string key, int value) => Set(S.ints, key, value);
-        public static bool HasKey(string key) => S.ints.ContainsKey(key) || S.strings.ContainsKey(key);
-        public static void DeleteAll() { store = new Store(); file = Path.Combine(Application.persistentDataPath, "PlayerPrefs.json"); Save(); }
         public static void Save() => File.WriteAllText(file ?? Path.Combine(Application.persistentDataPath, "PlayerPrefs.json"), JsonConvert.SerializeObject(S));
     }
 
