@@ -133,6 +133,7 @@ namespace Quanenex {
                     GM.Notif.ShowNotification (GM.Language.GetLocalizedText ("NotEGems"), 2f);
                 }
             }
+            UI.InventoryUI.RefreshInventory ();
         }
 
         public string getAttackSpeed (float value) {

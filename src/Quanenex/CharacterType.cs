@@ -8,6 +8,6 @@ namespace Quanenex
         Ranger,
         Giant,
         Armored,
-        Collector
+        Collector = Miner
     }
 }

@@ -91,6 +91,7 @@ namespace Quanenex {
             }
 
             ChestPopUpPanel.SetActive (true);
+            UI.InventoryUI.RefreshInventory ();
         }
 
         public void ShowReward () {

@@ -38,6 +38,31 @@ namespace Quanenex
         }
 
         /// <summary>
+        /// Grants each chapter reward stacked by a won chapter (the card with its frames, the battle
+        /// points and the gems), adds them to the popup's prize, then empties the stack.
+        /// </summary>
+        public void addChapterPrize(chestPrize prize)
+        {
+            SaveData data = GM.Data.SaveData;
+            foreach (ChapterReward reward in data.chapterPrize)
+            {
+                cardReward card = new cardReward();
+                card.frame = reward.frameAmount;
+                card.icon = GM.Resources.GetCharacterIcon(reward.CardID);
+                card.isNew = !GM.Resources.isAlreadyHave(reward.CardID);
+                prize.cards.Add(card);
+                GM.Resources.AddCardToData(reward.CardID, reward.frameAmount);
+                addBP(reward.battlePointAmount);
+                addGems(reward.gemAmount);
+                prize.bp = true;
+                prize.bpAmount += reward.battlePointAmount;
+                prize.gem = true;
+                prize.gemAmount += reward.gemAmount;
+            }
+            data.chapterPrize.Clear();
+        }
+
+        /// <summary>
         /// Levels up while the experience reaches the next level's requirement and a next level
         /// exists; each new level adds its bonus battle points and gems.
         /// </summary>

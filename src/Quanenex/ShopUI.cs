@@ -117,6 +117,7 @@ namespace Quanenex
 					chestPrize.trophyAmount = GM.Stages.Reward.Trophy;
 				}
 
+				GM.Inventory.addChapterPrize (chestPrize);
 				UI.Chest.OpenChestPopUpPanel (chestPrize);
 				chestPrize = null;
 				// Clearing the flag and the stage stops the next load of this screen from granting

@@ -116,7 +116,7 @@ namespace GameServer
                 case "showPvpData":
                 {
                     StringBuilder sb = new StringBuilder();
-                    foreach (Player p in InRange(form))
+                    foreach (Player p in InRange(form).Take(10)) // the game has ten labels: the top ten
                         sb.Append(p.Name).Append('-').Append(p.Trophy.ToString(CultureInfo.InvariantCulture)).Append('|');
                     return sb.ToString();
                 }

@@ -39,6 +39,17 @@ namespace Game.Tests
         static void SignUp(string email, string pass2) => Run("send " + C + " toggleCloudSavePanel true", "send " + C + " toggleSignUpPanel true",
             "type " + C + ".signUp_email " + email, "type " + C + ".signUp_pass1 pw", "type " + C + ".signUp_pass2 " + pass2, "send " + C + " SignUp");
 
+        // What the game writes to the log (Debug.Log, and the exceptions the engine catches) while the lines run.
+        static string Logged(params string[] lines)
+        {
+            System.IO.TextWriter console = Console.Out;
+            System.IO.StringWriter log = new System.IO.StringWriter();
+            Console.SetOut(log);
+            try { Run(lines); }
+            finally { Console.SetOut(console); }
+            return log.ToString();
+        }
+
         static void SignIn(string email, string pass) => Run("type " + C + ".signIn_email " + email, "type " + C + ".signIn_pass " + pass, "send " + C + " SignIn");
 
         // Another player's deck, kept by the server as the game's own RefreshTrophy would push it.
@@ -114,12 +125,7 @@ namespace Game.Tests
             SignUp("sri@cloud.test", "pw");
             SignIn("sri@cloud.test", "pw");
             Save.Gems = 77;
-            System.IO.TextWriter console = Console.Out;
-            System.IO.StringWriter log = new System.IO.StringWriter();
-            Console.SetOut(log);
-            try { Run("send " + C + " LoadData"); }
-            finally { Console.SetOut(console); }
-            Assert.Equal("log : empty  " + Environment.NewLine, log.ToString());
+            Assert.Equal("log : empty  " + Environment.NewLine, Logged("send " + C + " LoadData"));
             Assert.Equal(77, Save.Gems);
             Assert.False(Active(C + ".LoadedRestart"));
         }
@@ -150,6 +156,10 @@ namespace Game.Tests
             Run("send PVPManager RefreshTrophy", "wait 2", "click PVPManager.btn_newbie");
             Assert.Equal("1. Budi - Newbie", Text("PVPManager.LabelCurrentRank"));
             Assert.Equal(won.ToString(), Text("PVPManager.trophyLabel[0]"));
+
+            for (int i = 0; i < 11; i++) PushPlayer("dewa-" + i, "Dewa" + i, 23700 + i, "Bima");
+            Assert.DoesNotContain("Exception", Logged("click PVPManager.btn_godOfWar", "wait 1"));
+            Assert.Equal(("1. Dewa10", "10. Dewa1", "23701"), (Text("PVPManager.usernameLabel[0]"), Text("PVPManager.usernameLabel[9]"), Text("PVPManager.trophyLabel[9]")));
         }
 
         [Fact]

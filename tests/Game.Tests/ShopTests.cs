@@ -72,6 +72,7 @@ namespace Game.Tests
                     fresh += Active("ChestReward.cardReward[" + i + "].labelNew") ? 1 : 0;
                 }
                 Assert.Equal(Save.myCard.Count - cards, fresh);
+                Assert.True(Active("InventoryUI.slots[" + (Save.myCard.Count - 1) + "].theObject"));
                 Assert.Equal(chests[c, 3].ToString(), Reward(0, "labelFrame"));
                 Assert.Equal(chests[c, 2] * chests[c, 3], Save.myCard.Sum(s => s.fragment) - frames);
                 Run("click ChestReward.chestCloseButton");
@@ -126,7 +127,9 @@ namespace Game.Tests
             Run("click InventoryUI.slots[1].detailButton");
             Assert.Equal(("182", "24", "3/30"), (Text("CharacterDetail.healthLabel"), Text("CharacterDetail.damageLabel"), Text("CharacterDetail.levelLabel")));
 
-            Run("click InventoryUI.slots[0].detailButton", "click CharacterDetail.upgradeButton");
+            Run("click InventoryUI.slots[0].detailButton");
+            Assert.Equal(("Mining Speed", "Mining Capacity"), (Text("CharacterDetail.ActionSpeedLabel"), Text("CharacterDetail.ActionCapacityLabel")));
+            Run("click CharacterDetail.upgradeButton");
             Assert.Equal((2, 0, 60L), (Card("Gareng").level, Card("Gareng").fragment, Save.BattlePoint));
             Run("click CharacterDetail.upgradeButton");
             Assert.Equal("Not enough frames!", Notice);
@@ -137,6 +140,7 @@ namespace Game.Tests
 
             Run("click InventoryUI.slots[2].detailButton", "click CharacterDetail.buyFrameButton");
             Assert.Equal((49L, 39L, 1), (Save.Gems, Save.BattlePoint, Card("Gatotkaca").fragment));
+            Assert.StartsWith("1/", Text("InventoryUI.slots[2].labelFrame"));
             Assert.True(Active("CharacterDetail.iconGemFrame"));
 
             Run("click InventoryUI.slots[3].detailButton", "click CharacterDetail.upgradeButton");
@@ -152,11 +156,29 @@ namespace Game.Tests
             Save.stagePrize = new rewardBattle { CharacterID = "Petruk", Frame = 2, BattlePoint = 30, Xp = 120 };
             Menu();
             Assert.Equal((2, 140L, 56L, 2L, 20f), (Card("Petruk").fragment, Save.BattlePoint, Save.Gems, Save.Level, Save.Exp));
-            Assert.True(Active("ChestReward.cardReward[0].labelNew"));
+            Assert.True(Active("ChestReward.cardReward[0].labelNew") && Active("InventoryUI.slots[2].theObject"));
             Assert.Equal(("2", "30", "120"), (Reward(0, "labelFrame"), Text("ChestReward.bpLabel"), Text("ChestReward.xpLabel")));
             Assert.False(Active("ChestReward.trophyReward") || Save.winBattle);
             Menu();
             Assert.Equal((140L, false), (Save.BattlePoint, Active("ChestReward.ChestPopUpPanel")));
+        }
+
+        [Fact]
+        public void AChapterRewardIsGrantedWithTheBattlesRewardOnce()
+        {
+            NewGameInMenu();
+            GM.Resources.addChapterRewardStack("Chapter 1");
+            ChapterReward prize = Save.chapterPrize.Single();
+            Save.winBattle = true;
+            Save.stagePrize = new rewardBattle { CharacterID = "Petruk", Frame = 2, BattlePoint = 30 };
+            long gems = Save.Gems + prize.gemAmount, bp = Save.BattlePoint + 30 + prize.battlePointAmount;
+            Menu();
+            Assert.Equal((prize.frameAmount, bp, gems), (Card("Bima").fragment, Save.BattlePoint, Save.Gems));
+            Assert.Equal((prize.frameAmount.ToString(), (30 + prize.battlePointAmount).ToString(), prize.gemAmount.ToString()),
+                (Reward(1, "labelFrame"), Text("ChestReward.bpLabel"), Text("ChestReward.gemLabel")));
+            Assert.True(Active("ChestReward.cardReward[1].labelNew") && Active("ChestReward.gemReward"));
+            Menu();
+            Assert.Equal((bp, gems, 0), (Save.BattlePoint, Save.Gems, Save.chapterPrize.Count));
         }
 
         [Fact]
@@ -229,13 +251,16 @@ namespace Game.Tests
             Assert.False(Active("TutorialItemMenu.TutorialItem[0].objectToHide[0]"));
             Run("tap");
             Assert.Equal(("inventory", false, true), (Save.SavedTutorial, Active(string.Format(info, 0)), Active("TutorialItemMenu.TutorialItem[0].objectToHide[0]")));
+            Restart();
             Run("wait 0.5");
             Assert.True(Active(string.Format(info, 1)));
             Run("send TutorialItemMenu tutorialClicked inventory", "wait 0.5");
-            Assert.Equal(("fight", false, true), (Save.SavedTutorial, Active(string.Format(info, 1)), Active(string.Format(info, 2))));
+            Assert.Equal(("done", false, true), (Save.SavedTutorial, Active(string.Format(info, 1)), Active(string.Format(info, 2))));
+            Run("tap");
+            Assert.False(Active(string.Format(info, 2)));
             Restart();
-            Run("wait 0.5");
-            Assert.True(Active(string.Format(info, 2)));
+            Run("wait 1");
+            Assert.DoesNotContain(Enumerable.Range(0, 3), i => Active(string.Format(info, i)));
         }
     }
 }
