@@ -145,7 +145,7 @@ namespace GameHost
             return go.AddComponent<Button>();
         }
 
-        // Hit numbers: a Text that starts disabled (free) plus the Animator that shows it.
+        // Hit numbers: a Text that starts disabled (free) plus the Animator whose "show" clip shows it.
         static GameObject[] HitTexts(string name, GameObject parent, int count, float y)
         {
             GameObject[] hits = new GameObject[count];
@@ -153,9 +153,18 @@ namespace GameHost
             {
                 hits[i] = Obj(name + "[" + i + "]", parent, 0, y);
                 hits[i].AddComponent<Text>().enabled = false;
-                hits[i].AddComponent<Animator>();
+                hits[i].AddComponent<Animator>().AddEvent("show", "Show");
+                hits[i].AddComponent<HitClip>();
             }
             return hits;
+        }
+
+        /// <summary>A panel that holds no text gets a blank placeholder sprite named after it, so that
+        /// `show` lists it while it is shown.</summary>
+        static GameObject Blank(GameObject go)
+        {
+            (go.GetComponent<Image>() ?? go.AddComponent<Image>()).sprite = Asset<Sprite>(go.name);
+            return go;
         }
 
         /// <summary>A panel as the scene has it; what the filler makes for the listed owners
@@ -412,6 +421,10 @@ namespace GameHost
             ui.Chest = Add<ChestReward>(chestGo);
             ui.Chest.ChestPopUpPanel = Panel("ChestReward.ChestPopUpPanel", chestGo, false, "ChestReward");
             ui.Chest.cardReward = new cardPop[8];
+            ui.Chest.gemReward = Panel("ChestReward.gemReward", ui.Chest.ChestPopUpPanel, true, "ChestReward.gemLabel");
+            ui.Chest.battlePointReward = Panel("ChestReward.battlePointReward", ui.Chest.ChestPopUpPanel, true, "ChestReward.bpLabel");
+            ui.Chest.xpReward = Panel("ChestReward.xpReward", ui.Chest.ChestPopUpPanel, true, "ChestReward.xpLabel");
+            ui.Chest.trophyReward = Panel("ChestReward.trophyReward", ui.Chest.ChestPopUpPanel, true, "ChestReward.trophyLabel");
             GameObject nickGo = Obj("InputNick", uiGo);
             ui.InputNick = Add<InputNickname>(nickGo);
             ui.InputNick.NicknamePanel = Panel("InputNickname.NicknamePanel", nickGo, true, "InputNickname");
@@ -425,12 +438,12 @@ namespace GameHost
             Add<CharacterMotion>(idleModel).gameObject.AddComponent<Animator>();
             ui.CharacterDetail.IdleChar.Add(new IdleCharacter { CharacterID = "Gareng", Model = new List<CharacterIdleLevel> { new CharacterIdleLevel { level = 1, theObject = idleModel } } });
             ui.PlayServiceUI = Add<GPlayServiceUI>(Obj("PlayServiceUI", uiGo));
-            ui.QuitGamePanel = Obj("UserInterface.QuitGamePanel", uiGo, 0, 0, false);
+            ui.QuitGamePanel = Blank(Obj("UserInterface.QuitGamePanel", uiGo, 0, 0, false));
             ui.LoadingPanel = Obj("UserInterface.LoadingPanel", uiGo, 0, 0, false);
             GameObject cloudGo = Obj("CloudSaveManager");
             CloudSaveManager cloud = Add<CloudSaveManager>(cloudGo);
             cloud.panelCloudSave = Panel("CloudSaveManager.panelCloudSave", cloudGo, true, "CloudSaveManager");
-            cloud.LoadedRestart = Obj("CloudSaveManager.LoadedRestart", cloudGo, 0, 0, false); // shown only after a load
+            cloud.LoadedRestart = Blank(Obj("CloudSaveManager.LoadedRestart", cloudGo, 0, 0, false)); // shown only after a load
             PVPManager pvp = Add<PVPManager>(Obj("PVPManager"));
             pvp.pvpStage = pvpStage;
             pvp.BenderaDepan = new GameObject[11]; // one flag per league
@@ -448,8 +461,8 @@ namespace GameHost
             // A step's highlight and info start hidden; the step shows them when it opens.
             for (int i = 0; i < steps.Count; i++)
             {
-                steps[i].Highlight = Obj("TutorialItemMenu.TutorialItem[" + i + "].Highlight", tutorialGo, 0, 0, false).AddComponent<Image>();
-                steps[i].Info = Obj("TutorialItemMenu.TutorialItem[" + i + "].Info", tutorialGo, 0, 0, false);
+                steps[i].Highlight = Blank(Obj("TutorialItemMenu.TutorialItem[" + i + "].Highlight", tutorialGo, 0, 0, false)).GetComponent<Image>();
+                steps[i].Info = Blank(Obj("TutorialItemMenu.TutorialItem[" + i + "].Info", tutorialGo, 0, 0, false));
             }
             Add<MapManager>(Obj("MapManager"));
             GameObject labels = Obj("Labels");
@@ -460,6 +473,7 @@ namespace GameHost
             background.Speed = 0.1f;
             background.OverlayMaterial = Asset<Material>("BackgroundOverlay");
             FillAll();
+            foreach (cardPop card in ui.Chest.cardReward) Blank(card.labelNew);
         }
 
         static void LanguageLabel(string name, GameObject parent, string eng, string ind)
@@ -530,7 +544,7 @@ namespace GameHost
             bui.TopPanelUI = Add<TopPanelUI>(Obj("TopPanelUI", buiGo));
             GameObject uiGo = Obj("UserInterface");
             UserInterface ui = Add<UserInterface>(uiGo);
-            ui.QuitGamePanel = Obj("UserInterface.QuitGamePanel", uiGo, 0, 0, false);
+            ui.QuitGamePanel = Blank(Obj("UserInterface.QuitGamePanel", uiGo, 0, 0, false));
             ui.LoadingPanel = Obj("UserInterface.LoadingPanel", uiGo, 0, 0, false);
             BuildBase("HeroBase", true, -12f);
             BuildBase("EnemyBase", false, 12f);
@@ -541,6 +555,11 @@ namespace GameHost
             sky.target = cam.transform;
             sky.offset = new Vector3(0, 0, 10);
             FillAll();
+            foreach (GameObject panel in new[] { bm.endBattlePanel, bm.winPanel, bm.losePane }) Blank(panel);
+            // The battle menu's overlay and what it shows start hidden, as the scene has them: OpenMainMenu shows them.
+            Blank(bui.commanderUI.m_MainMenuBackgroundOverlay.gameObject).SetActive(false);
+            foreach (GameObject shown in bui.commanderUI.m_MainMenuShowWhenOpened) Blank(shown).SetActive(false);
+            foreach (GameObject hidden in bui.commanderUI.m_MainMenuHideWhenOpened) Blank(hidden);
         }
 
         static GameObject[] HitPool(string name, GameObject parent, int count)
@@ -667,6 +686,21 @@ namespace GameHost
             else button.onClick.Invoke();
         }
 
+        // What the scenes wire in the Inspector: the public methods that the game's own code neither
+        // calls nor wires itself. `send` reaches these and nothing else.
+        static readonly Dictionary<Type, string[]> Wired = new Dictionary<Type, string[]>
+        {
+            { typeof(CloudSaveManager), new[] { "toggleCloudSavePanel", "toggleSignInPanel", "toggleSignUpPanel", "toggleSaveLoadPanel",
+                "toggleSigninSignUpPanel", "SignUp", "SignIn", "SaveData", "LoadData", "SignOut" } },
+            { typeof(PVPManager), new[] { "RefreshTrophy" } },
+            { typeof(CommanderUI), new[] { "OpenMainMenu", "CloseMainMenu" } },
+            { typeof(UserInterface), new[] { "quitGame", "PlayClickSound", "PlayCancelSound", "ButtonClosed" } },
+            { typeof(StateManager), new[] { "Quit" } },
+            { typeof(BattleManager), new[] { "RestartGame" } },
+            { typeof(MapManager), new[] { "loadScenes" } },
+            { typeof(TutorialItemMenu), new[] { "tutorialClicked" } },
+        };
+
         static void Send(string rest, TextWriter output)
         {
             string name = NextWord(rest, out rest), method = NextWord(rest, out rest), arg = rest.Trim();
@@ -674,6 +708,7 @@ namespace GameHost
             int number;
             if (go == null) output.WriteLine("unknown name: " + name);
             else if (method.Length == 0) output.WriteLine("send: no method given");
+            else if (!Wired.Any(w => go.GetComponent(w.Key) != null && w.Value.Contains(method))) output.WriteLine("not wired: " + name + " " + method);
             else if (arg.Length == 0) go.SendMessage(method);
             else if (int.TryParse(arg, NumberStyles.Integer, CultureInfo.InvariantCulture, out number)) go.SendMessage(method, number);
             else if (arg == "true" || arg == "false") go.SendMessage(method, arg == "true");
@@ -690,15 +725,39 @@ namespace GameHost
             else field.text = rest;
         }
 
-        /// <summary>Every active, enabled Text as "NAME: TEXT", one per line.</summary>
+        /// <summary>Every active, enabled Text as "NAME: TEXT", and every shown Image that has a sprite
+        /// as "NAME: [SPRITE]", one per line.</summary>
         public static void Show(TextWriter output)
         {
             foreach (GameObject go in AllObjects().Where(g => g.activeInHierarchy))
             {
                 Text text = go.GetComponent<Text>();
+                Image image = go.GetComponent<Image>();
                 if (text != null && text.enabled)
                     output.WriteLine(go.name + ": " + (text.text ?? "").Replace("\r", "").Replace("\n", " "));
+                if (image != null && image.enabled && image.sprite != null)
+                    output.WriteLine(go.name + ": [" + image.sprite.name + "]");
             }
+        }
+    }
+
+    /// <summary>The hit number's "show" clip, as the scene's Animator plays it: the Text is shown for
+    /// the clip's length, then hidden again, which frees it for the next hit.</summary>
+    public class HitClip : MonoBehaviour
+    {
+        public const float Length = 1f;
+
+        void Show()
+        {
+            GetComponent<Text>().enabled = true;
+            StopAllCoroutines();
+            StartCoroutine(Hide());
+        }
+
+        IEnumerator Hide()
+        {
+            yield return new WaitForSeconds(Length);
+            GetComponent<Text>().enabled = false;
         }
     }
 }

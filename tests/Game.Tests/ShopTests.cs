@@ -101,6 +101,14 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void SendReachesNoChestOpenerPastItsPrice()
+        {
+            NewGameInMenu();
+            Assert.Equal("not wired: Shop OpenUltraPremiumChest", Run("send Shop OpenUltraPremiumChest").Trim());
+            Assert.Equal((2, 80L, false), (Save.myCard.Count, Save.BattlePoint, Active("ChestReward.ChestPopUpPanel")));
+        }
+
+        [Fact]
         public void GemPacksAndTreasuresFailUnpaidAndAreGrantedWhenPaid()
         {
             NewGameInMenu();
