@@ -745,18 +745,15 @@ namespace GameHost
     /// the clip's length, then hidden again, which frees it for the next hit.</summary>
     public class HitClip : MonoBehaviour
     {
-        public const float Length = 1f;
-
         void Show()
         {
             GetComponent<Text>().enabled = true;
-            StopAllCoroutines();
             StartCoroutine(Hide());
         }
 
         IEnumerator Hide()
         {
-            yield return new WaitForSeconds(Length);
+            yield return new WaitForSeconds(1f);
             GetComponent<Text>().enabled = false;
         }
     }
