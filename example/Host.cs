@@ -458,9 +458,10 @@ namespace GameHost
             sound.BGMButton = ButtonObj("SoundUI.BGMButton", soundGo).GetComponent<Image>();
             GameObject tutorialGo = Obj("TutorialItemMenu");
             List<tutorialItem> steps = Add<TutorialItemMenu>(tutorialGo).TutorialItem = Load<List<tutorialItem>>("tutorial.json");
-            // A step's highlight and info start hidden; the step shows them when it opens.
+            // A step's highlight and info start hidden; the step shows them when it opens. The end step shows none.
             for (int i = 0; i < steps.Count; i++)
             {
+                if (!steps[i].LoadNext) continue;
                 steps[i].Highlight = Blank(Obj("TutorialItemMenu.TutorialItem[" + i + "].Highlight", tutorialGo, 0, 0, false)).GetComponent<Image>();
                 steps[i].Info = Blank(Obj("TutorialItemMenu.TutorialItem[" + i + "].Info", tutorialGo, 0, 0, false));
             }

@@ -263,9 +263,13 @@ namespace Game.Tests
             Run("wait 0.5");
             Assert.True(Active(string.Format(info, 1)));
             Run("send TutorialItemMenu tutorialClicked inventory", "wait 0.5");
-            Assert.Equal(("done", false, true), (Save.SavedTutorial, Active(string.Format(info, 1)), Active(string.Format(info, 2))));
-            Run("tap");
-            Assert.False(Active(string.Format(info, 2)));
+            Assert.Equal(("fight", false, true), (Save.SavedTutorial, Active(string.Format(info, 1)), Active(string.Format(info, 2))));
+            Restart();
+            Run("wait 0.5");
+            Assert.True(Active(string.Format(info, 2)));
+            Run("tap", "wait 1");
+            Assert.Equal(("done", false), (Save.SavedTutorial, Active(string.Format(info, 2))));
+            Assert.DoesNotContain("TutorialItem", Run("show"));
             Restart();
             Run("wait 1");
             Assert.DoesNotContain(Enumerable.Range(0, 3), i => Active(string.Format(info, i)));
