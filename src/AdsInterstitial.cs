@@ -43,6 +43,8 @@ public class AdsInterstitial : MonoBehaviour {
     {
         // AdsReady stays false until HandleOnAdLoaded fires for this new ad.
         AdsReady = false;
+        if (interstitial != null)
+            interstitial.Destroy();
         interstitial = new InterstitialAd(adUnitId);
 
         InitializeCallback();

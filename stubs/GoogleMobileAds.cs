@@ -56,5 +56,10 @@ namespace GoogleMobileAds.Api
             ShowCount++;
             OnAdClosed?.Invoke(this, EventArgs.Empty);
         }
+
+        public void Destroy()
+        {
+            loaded = false;
+        }
     }
 }

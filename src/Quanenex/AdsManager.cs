@@ -26,7 +26,7 @@ namespace Quanenex
 
         void Awake()
         {
-            Advertisement.Initialize(gameID, true);
+            Advertisement.Initialize(gameID, false);
         }
 
         public void ShowAd(string curAds)

@@ -102,7 +102,11 @@ namespace Quanenex {
                 yield return download;
 
                 Debug.Log ("log : " + download.text);
-                GM.Notif.ShowNotification ("Data successfully saved to the Server !", 1f);
+                if (string.IsNullOrEmpty (download.error)) {
+                    GM.Notif.ShowNotification ("Data successfully saved to the Server !", 1f);
+                } else {
+                    GM.Notif.ShowNotification ("Error !", 1f);
+                }
             }
         }
 
@@ -120,7 +124,7 @@ namespace Quanenex {
             download = new WWW (url, form);
             yield return download;
 
-            if (!download.text.Equals ("empty  ")) {
+            if (string.IsNullOrEmpty (download.error) && !download.text.Equals ("empty  ")) {
                 GM.Data.SetSaveData (JsonUtility.FromJson<SaveData> (download.text));
                 GM.Data.SaveGameData ();
                 LoadedRestart.SetActive (true);

@@ -84,14 +84,15 @@ namespace Quanenex
             else if (SaveDataCreated) //jika data save sudah ada ,maka data akan di load
             {
                 BinaryFormatter bf = new BinaryFormatter();
-                FileStream file = File.Open(SaveDataPath, FileMode.Open);
-                SaveData data = (SaveData)bf.Deserialize(file);
-                if (data.chapterPrize == null)
+                using (FileStream file = File.Open(SaveDataPath, FileMode.Open))
                 {
-                    data.chapterPrize = new List<ChapterReward>();
+                    SaveData data = (SaveData)bf.Deserialize(file);
+                    if (data.chapterPrize == null)
+                    {
+                        data.chapterPrize = new List<ChapterReward>();
+                    }
+                    return data;
                 }
-                file.Close();
-                return data;
             }
             else //jika data save tidak ada, maka akan membuat data BARU
             {

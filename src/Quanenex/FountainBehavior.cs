@@ -76,9 +76,6 @@ namespace Quanenex
 
         public void setHealth(float val)
         {
-            // Any health change clears isBroken, so healthCheck can fire again after a later drop
-            // to zero or below.
-            isBroken = false;
             health += val;
             HealthBar.fillAmount = health / maxHealth;
             showHitBar(val);

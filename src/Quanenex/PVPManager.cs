@@ -72,7 +72,6 @@ namespace Quanenex
         int minTro,maxTro;
 
 
-        WWW REQUEST;
         WWWForm FORM;
         public const string SERVICE = "http://game1.pvp-server.example/LegendWar/pvp.php";
 
@@ -306,9 +305,9 @@ namespace Quanenex
             FORM.AddField("username", myPVPUserName);
             FORM.AddField("trophy", (int)myPvpData.trophy);
             FORM.AddField("pvpCard", userPVPCard);
-            REQUEST = new WWW(SERVICE, FORM);
+            WWW REQUEST = new WWW(SERVICE, FORM);
             yield return REQUEST;
-            Debug.Log("Berhasil Push Data");
+            Debug.Log(string.IsNullOrEmpty(REQUEST.error) ? "Berhasil Push Data" : "log : " + REQUEST.error);
             yield return new WaitForSeconds(1.5f);
             StartCoroutine(GetMyTrophy());
         }
@@ -318,11 +317,14 @@ namespace Quanenex
             FORM = new WWWForm();
             FORM.AddField("command", "getMyTrophy");
             FORM.AddField("uniqueid", myPVPUniqueID);
-            REQUEST = new WWW(SERVICE, FORM);
+            WWW REQUEST = new WWW(SERVICE, FORM);
             yield return REQUEST;
             Debug.Log("log : " + REQUEST.text);
-            LabelTrophyDepan.text = REQUEST.text.Trim();
-            LabelTrophyDalem.text = REQUEST.text.Trim();
+            if (string.IsNullOrEmpty(REQUEST.error))
+            {
+                LabelTrophyDepan.text = REQUEST.text.Trim();
+                LabelTrophyDalem.text = REQUEST.text.Trim();
+            }
             UI.LoadingPanel.SetActive(false);
             StartCoroutine(GetMyCurrentRank());
         }
@@ -335,7 +337,7 @@ namespace Quanenex
             FORM.AddField("minTrophy", minTro);
             FORM.AddField("maxTrophy", maxTro);
             FORM.AddField("uniqueid", myPVPUniqueID);
-            REQUEST = new WWW(SERVICE, FORM);
+            WWW REQUEST = new WWW(SERVICE, FORM);
             yield return REQUEST;
             Debug.Log("log : " + REQUEST.text);
 
@@ -348,10 +350,15 @@ namespace Quanenex
             FORM = new WWWForm();
             FORM.AddField("command", "getEnemy");
             FORM.AddField("trophy", (int)myPvpData.trophy);
-            REQUEST = new WWW(SERVICE, FORM);
+            WWW REQUEST = new WWW(SERVICE, FORM);
             yield return REQUEST;
             string data = REQUEST.text.Trim();
             splitData = data.Split(new string[] { "|" }, System.StringSplitOptions.None);
+            if (splitData.Length < 2)
+            {
+                UI.LoadingPanel.SetActive(false);
+                yield break;
+            }
             Debug.Log("Enemy name : " + splitData[0]);
             Debug.Log("Enemy Card : " + splitData[1]);
 
@@ -436,7 +443,7 @@ namespace Quanenex
             FORM.AddField("command", "showPvpData");
             FORM.AddField("minTrophy", minTrophy);
             FORM.AddField("maxTrophy", maxTrophy);
-            REQUEST = new WWW(SERVICE, FORM);
+            WWW REQUEST = new WWW(SERVICE, FORM);
             yield return REQUEST;
             UI.LoadingPanel.SetActive(false);
             string data = REQUEST.text.Trim();

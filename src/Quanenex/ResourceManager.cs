@@ -53,17 +53,20 @@ namespace Quanenex
 
         public CharacterStatsValue GetCharacterStats(string id)
         {
-            CharacterStatsValue retVal = ScriptableObject.CreateInstance<CharacterStatsValue>();
+            CharacterStatsValue retVal = null;
             var thedata = CharacterPrefab.Find(c => c.GetComponent<CharacterBehavior>().GetStats().ID == id);
             if (thedata != null)
             {
                 retVal = thedata.GetComponent<CharacterBehavior>().GetStats();
             }
+            else
+            {
+                retVal = ScriptableObject.CreateInstance<CharacterStatsValue>();
+            }
             return retVal;
         }
         public Sprite GetCharacterIcon(string id)
         {
-            CharacterStatsValue statsval = ScriptableObject.CreateInstance<CharacterStatsValue>();
             var thedata = CharacterPrefab.Find(c => c.GetComponent<CharacterBehavior>().GetStats().ID == id);
             Sprite s = null;
             if (thedata != null)

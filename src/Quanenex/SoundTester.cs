@@ -17,7 +17,7 @@ public class SoundTester : MonoBehaviour
 			for (int i = 0; i < this.playerSound.Count; i++)
 			{
 		    	
-				if (this.playerSound[i].id.Contains(name)  && this.playerSound[i] != null){
+				if (this.playerSound[i] != null && this.playerSound[i].id.Contains(name)){
 					FindObjectOfType<AudioSource>().PlayOneShot(this.playerSound[i].sound);
 				}
 

@@ -13,8 +13,6 @@ namespace Quanenex
 
 			if(currentTutorial.Highlight != null)
 				currentTutorial.Highlight.gameObject.SetActive(false);
-
-			OpenTutorial();
 		}
 
 		public void OpenTutorial()
@@ -108,7 +106,7 @@ namespace Quanenex
 		{
 			yield return new WaitForSeconds(currentTutorial.delayToOpen);
 			
-			if(currentTutorial.itemPosition != null)
+			if(currentTutorial.itemPosition != null && currentTutorial.Highlight != null)
 				currentTutorial.Highlight.rectTransform.position = currentTutorial.itemPosition.position;
 
 			if(currentTutorial.Highlight != null)
@@ -127,9 +125,10 @@ namespace Quanenex
 			}
 
 			if(currentTutorial.autoClose){
+				string tutorialID = currentTutorial.tutorialID;
 				yield return new WaitForSeconds(currentTutorial.timer);
 				// With autoClose, the step closes itself by acting as a click on its own ID.
-				tutorialClicked(currentTutorial.tutorialID);
+				tutorialClicked(tutorialID);
 			}
 		
 			yield break;

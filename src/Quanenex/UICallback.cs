@@ -31,6 +31,11 @@ namespace Quanenex
             startActions.Add(action);
         }
 
+        void AddOnMiddleAction(Action action)
+        {
+            middleActions.Add(action);
+        }
+
         void AddOnCompleteAction(Action action)
         {
             completeActions.Add(action);

@@ -22,7 +22,7 @@ public static class UICallbackExtension  {
 
     public static UICallback OnMiddle(this UICallback u, Action action)
     {
-        InvokeMethode(u, "AddOnStartAction", action);
+        InvokeMethode(u, "AddOnMiddleAction", action);
 
         return u;
     }

@@ -237,6 +237,8 @@ namespace Game.Tests
             BreakBase("HeroBase");
             Run("wait 2.5");
             Assert.True(BM.losePane.activeSelf);
+            Base("HeroBase").setHealth(-1);
+            Assert.True(Base("HeroBase").isBroken);
             Assert.False(BM.winPanel.activeSelf);
             Assert.DoesNotContain("1-2", Save.unlockedStage);
             Assert.True(Host.RunUntilScene("MENU"));

@@ -50,6 +50,15 @@ namespace Game.Tests
             return log.ToString();
         }
 
+        // The lines run while the server can't be reached.
+        static string Offline(params string[] lines)
+        {
+            string proxy = Environment.GetEnvironmentVariable("http_proxy");
+            Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:1");
+            try { return Logged(lines); }
+            finally { Environment.SetEnvironmentVariable("http_proxy", proxy); }
+        }
+
         static void SignIn(string email, string pass) => Run("type " + C + ".signIn_email " + email, "type " + C + ".signIn_pass " + pass, "send " + C + " SignIn");
 
         // Another player's deck, kept by the server as the game's own RefreshTrophy would push it.
@@ -119,13 +128,15 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void LoadWithNothingSavedKeepsTheSave()
+        public void LoadWithNothingSavedOrNoAnswerKeepsTheSaveAndASaveWithNoAnswerFails()
         {
             NewGameInMenu();
             SignUp("sri@cloud.test", "pw");
             SignIn("sri@cloud.test", "pw");
             Save.Gems = 77;
             Assert.Equal("log : empty  " + Environment.NewLine, Logged("send " + C + " LoadData"));
+            Offline("send " + C + " SaveData", "send " + C + " LoadData");
+            Assert.Equal("Error !", Notice);
             Assert.Equal(77, Save.Gems);
             Assert.False(Active(C + ".LoadedRestart"));
         }
@@ -168,7 +179,12 @@ namespace Game.Tests
             PushPlayer("lawan-1", "Lawan", 1000, "Semar");
             NewPvpPlayerInMenu();
             Save.pvpData.trophy = 1000;
-            Run("click PVPManager.btn_pvpFight");
+            Assert.DoesNotContain("Exception", Offline("click PVPManager.btn_pvpFight"));
+            Assert.False(Active("UserInterface.LoadingPanel"));
+            PVPManager pvp = Host.Find("PVPManager").GetComponent<PVPManager>();
+            pvp.FightPVP();
+            pvp.getPVPData(0, 0, 49);
+            Run("wait 1");
             Assert.Equal("Lawan", GM.Stages.pvpData.name);
             FightUntilBaseFalls("HeroBase");
             Assert.InRange(Save.pvpData.trophy, 970, 990);

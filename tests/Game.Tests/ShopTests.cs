@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using Billing;
 using GameHost;
@@ -273,6 +274,22 @@ namespace Game.Tests
             Restart();
             Run("wait 1");
             Assert.DoesNotContain(Enumerable.Range(0, 3), i => Active(string.Format(info, i)));
+        }
+
+        [Fact]
+        public void AnAutoClosingStepClosesOnlyItselfAndAStepWithNoHighlightStillShowsItsInfo()
+        {
+            NewGameInMenu();
+            List<tutorialItem> steps = GM.Tutorial.TutorialItemCountainer.TutorialItem;
+            steps[0].autoClose = steps[1].autoClose = true;
+            steps[0].timer = steps[1].timer = 1;
+            steps[1].Highlight = null;
+            Run("wait 0.5", "tap", "wait 0.5");
+            Assert.True(Active("TutorialItemMenu.TutorialItem[1].Info"));
+            Run("wait 0.5");
+            Assert.Equal(("inventory", true), (Save.SavedTutorial, Active("TutorialItemMenu.TutorialItem[1].Info")));
+            Run("wait 1");
+            Assert.Equal(("fight", false), (Save.SavedTutorial, Active("TutorialItemMenu.TutorialItem[1].Info")));
         }
     }
 }
