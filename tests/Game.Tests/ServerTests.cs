@@ -188,6 +188,10 @@ namespace Game.Tests
             Assert.Equal("Lawan", GM.Stages.pvpData.name);
             FightUntilBaseFalls("HeroBase");
             Assert.InRange(Save.pvpData.trophy, 970, 990);
+            (long, float) lost = (Save.pvpData.trophy, Save.Exp);
+            GM.Loading.loadScene("MENU");
+            Run("wait 3", "tap", "wait 1");
+            Assert.Equal(lost, (Save.pvpData.trophy, Save.Exp));
         }
     }
 }
