@@ -172,10 +172,8 @@ namespace Quanenex
 		}
 		public void getFreeGemsAfterAds()
 		{
-			// The notice text is built from HARGA_BP1, which is also 10, so it matches the 10 gems
-			// added only while both stay equal.
 			GM.Inventory.addGems(10);
-			GM.Notif.ShowNotification(GM.Language.GetLocalizedText("buyGem", HARGA_BP1.ToString()), 1);
+			GM.Notif.ShowNotification(GM.Language.GetLocalizedText("buyGem", "10"), 1);
 
 			// Local clock time starts the cooldown, so changing the device clock moves the free
 			// gem timer.
@@ -206,12 +204,10 @@ namespace Quanenex
 			{
 				// Gems are checked before being taken, so a short balance only shows a notice and
 				// changes nothing.
-				if (GM.Inventory.Gems >= 10)
+				if (GM.Inventory.Gems >= HARGA_BP1)
 				{
-					// The amount comes from the chest price constant, so changing
-					// HARGA_CHEST_BASIC also changes this pack to more or less than 50 points.
-					tmpBp = HARGA_CHEST_BASIC;
-					GM.Inventory.decreaseGems(10);
+					tmpBp = 50;
+					GM.Inventory.decreaseGems(HARGA_BP1);
 					GM.Inventory.addBP(tmpBp);
 					GM.Notif.ShowNotification(GM.Language.GetLocalizedText("buyBp", tmpBp.ToString()), 1);
 				}
@@ -222,12 +218,10 @@ namespace Quanenex
 			}
 			else if (id == 2)
 			{
-				if (GM.Inventory.Gems >= 30)
+				if (GM.Inventory.Gems >= HARGA_BP2)
 				{
-					// Like the pack above, this gives whatever HARGA_CHEST_SUPER_PREMIUM holds,
-					// currently 200 points for 30 gems.
-					tmpBp = HARGA_CHEST_SUPER_PREMIUM;
-					GM.Inventory.decreaseGems(30);
+					tmpBp = 200;
+					GM.Inventory.decreaseGems(HARGA_BP2);
 					GM.Inventory.addBP(tmpBp);
 					GM.Notif.ShowNotification(GM.Language.GetLocalizedText("buyBp", tmpBp.ToString()), 1);
 				}
@@ -239,10 +233,10 @@ namespace Quanenex
 			}
 			else if (id == 3)
 			{
-				if (GM.Inventory.Gems >= 100)
+				if (GM.Inventory.Gems >= HARGA_BP3)
 				{
 					tmpBp = 800;
-					GM.Inventory.decreaseGems(100);
+					GM.Inventory.decreaseGems(HARGA_BP3);
 					GM.Inventory.addBP(tmpBp);
 					GM.Notif.ShowNotification(GM.Language.GetLocalizedText("buyBp", tmpBp.ToString()), 1);
 				}
@@ -254,10 +248,10 @@ namespace Quanenex
 			}
 			else if (id == 4)
 			{
-				if (GM.Inventory.Gems >= 340)
+				if (GM.Inventory.Gems >= HARGA_BP4)
 				{
 					tmpBp = 3200;
-					GM.Inventory.decreaseGems(340);
+					GM.Inventory.decreaseGems(HARGA_BP4);
 					GM.Inventory.addBP(tmpBp);
 					GM.Notif.ShowNotification(GM.Language.GetLocalizedText("buyBp", tmpBp.ToString()), 1);
 				}
@@ -268,10 +262,10 @@ namespace Quanenex
 			}
 			else if (id == 5)
 			{
-				if (GM.Inventory.Gems >= 1110)
+				if (GM.Inventory.Gems >= HARGA_BP5)
 				{
 					tmpBp = 12800;
-					GM.Inventory.decreaseGems(1110);
+					GM.Inventory.decreaseGems(HARGA_BP5);
 					GM.Inventory.addBP(tmpBp);
 					GM.Notif.ShowNotification(GM.Language.GetLocalizedText("buyBp", tmpBp.ToString()), 1);
 				}
@@ -283,10 +277,10 @@ namespace Quanenex
 			}
 			else if (id == 6)
 			{
-				if (GM.Inventory.Gems >= 3620)
+				if (GM.Inventory.Gems >= HARGA_BP6)
 				{
 					tmpBp = 51200;
-					GM.Inventory.decreaseGems(3620);
+					GM.Inventory.decreaseGems(HARGA_BP6);
 					GM.Inventory.addBP(tmpBp);
 					GM.Notif.ShowNotification(GM.Language.GetLocalizedText("buyBp", tmpBp.ToString()), 1);
 				}
@@ -311,12 +305,12 @@ namespace Quanenex
 			}
 			else if(id==1)
 			{
-				if (GM.Inventory.Gems>=50)
+				if (GM.Inventory.Gems>=HARGA_CHEST_BASIC)
 				{
 					// The chest is opened and granted before the gems are taken; both happen in
 					// the same call, with no step between them that can fail on gems.
 					OpenBasicChest();
-					GM.Inventory.decreaseGems(50);
+					GM.Inventory.decreaseGems(HARGA_CHEST_BASIC);
 				}
 				else
 				{
@@ -326,10 +320,10 @@ namespace Quanenex
 			}
 			else if(id==2)
 			{
-				if (GM.Inventory.Gems>=100)
+				if (GM.Inventory.Gems>=HARGA_CHEST_PREMIUM)
 				{
 					OpenPremiumChest();
-					GM.Inventory.decreaseGems(100);
+					GM.Inventory.decreaseGems(HARGA_CHEST_PREMIUM);
 				}
 				else
 				{
@@ -339,10 +333,10 @@ namespace Quanenex
 			}
 			else if(id==3)
 			{
-				if (GM.Inventory.Gems>=200)
+				if (GM.Inventory.Gems>=HARGA_CHEST_SUPER_PREMIUM)
 				{
 					OpenSuperPremiumChest();
-					GM.Inventory.decreaseGems(200);
+					GM.Inventory.decreaseGems(HARGA_CHEST_SUPER_PREMIUM);
 				}
 				else
 				{
@@ -352,10 +346,10 @@ namespace Quanenex
 			}
 			else if(id==4)
 			{
-				if (GM.Inventory.Gems>=300)
+				if (GM.Inventory.Gems>=HARGA_CHEST_ULTRA_PREMIUM)
 				{
 					OpenUltraPremiumChest();
-					GM.Inventory.decreaseGems(300);
+					GM.Inventory.decreaseGems(HARGA_CHEST_ULTRA_PREMIUM);
 				}
 				else
 				{
@@ -365,10 +359,10 @@ namespace Quanenex
 			}
 			else if(id==5)
 			{
-				if (GM.Inventory.Gems>=400)
+				if (GM.Inventory.Gems>=HARGA_CHEST_WARRIOR)
 				{
 					OpenWarriorChest();
-					GM.Inventory.decreaseGems(400);
+					GM.Inventory.decreaseGems(HARGA_CHEST_WARRIOR);
 				}
 				else
 				{
@@ -425,7 +419,7 @@ namespace Quanenex
 			// Frame values are fixed per chest: 25 here, 50 for basic, premium and super premium,
 			// 100 for ultra premium, 10 for warrior.
 			int frame = 25;
-			int bp = HARGA_BP1;
+			int bp = 10;
 
 			List<CharacterStatsValue> lCards = new List<CharacterStatsValue>();
 
@@ -462,9 +456,7 @@ namespace Quanenex
 
 		public void OpenBasicChest()
 		{
-			// The frame uses the basic price constant, so changing that price also changes the
-			// frame given by the basic, premium and super premium chests.
-			int frame = HARGA_CHEST_BASIC;
+			int frame = 50;
 			int bp = 20;
 
 			List<CharacterStatsValue> lCards = new List<CharacterStatsValue>();
@@ -497,7 +489,7 @@ namespace Quanenex
 
 		public void OpenPremiumChest()
 		{
-			int frame = HARGA_CHEST_BASIC;
+			int frame = 50;
 			int bp = 40;
 			List<CharacterStatsValue> lCards = new List<CharacterStatsValue>();
 			// Each rank is fetched into its own list and merged, so the popup order is common,
@@ -535,9 +527,7 @@ namespace Quanenex
 			for (int i = 0; i < lCards.Count; i++)
 			{
 				GM.Resources.AddCardToData(lCards[i].ID, frame);
-				// The log prints the constant rather than frame; the two values match only while
-				// frame is set from HARGA_CHEST_BASIC.
-				Debug.Log(lCards[i].ID + " with " + HARGA_CHEST_BASIC + " Frame, succesfully added");
+				Debug.Log(lCards[i].ID + " with " + frame + " Frame, succesfully added");
 			}
 			toChest.bp = true;
 			toChest.bpAmount = bp;
@@ -547,7 +537,7 @@ namespace Quanenex
 
 		public void OpenSuperPremiumChest()
 		{
-			int frame = HARGA_CHEST_BASIC;
+			int frame = 50;
 			int bp = 80;
 			List<CharacterStatsValue> lCards = new List<CharacterStatsValue>();
 			List<CharacterStatsValue> lTmpCards = new List<CharacterStatsValue>();
@@ -591,7 +581,7 @@ namespace Quanenex
 			for (int i = 0; i < lCards.Count; i++)
 			{
 				GM.Resources.AddCardToData(lCards[i].ID, frame);
-				Debug.Log(lCards[i].ID + " with " + HARGA_CHEST_BASIC + " Frame, succesfully added");
+				Debug.Log(lCards[i].ID + " with " + frame + " Frame, succesfully added");
 			}
 			toChest.bp = true;
 			toChest.bpAmount = bp;
@@ -655,10 +645,8 @@ namespace Quanenex
 
 		public void OpenWarriorChest()
 		{
-			int frame = HARGA_BP1;
-			// Frame and battle points come from price constants: 10 frame and 200 points while
-			// those constants hold their current values.
-			int bp = HARGA_CHEST_SUPER_PREMIUM;
+			int frame = 10;
+			int bp = 200;
 
 			List<CharacterStatsValue> lCards = new List<CharacterStatsValue>();
 
