@@ -87,7 +87,7 @@ namespace Quanenex
         {
             btn_pvpFight.onClick.AddListener(FightPVP);
             btn_newbie.onClick.AddListener(delegate {
-                getPVPData(0,0,49);
+                getPVPData(0,0,rookie1-1);
             });
             btn_rookie1.onClick.AddListener(delegate {
                 getPVPData(1,rookie1,rookie2-1);
@@ -144,7 +144,7 @@ namespace Quanenex
                 myRank = "Rookie 1";
                 BenderaDepan[1].SetActive(true);
                 IconRankDepan.sprite = img_rookie1;
-                minTro = 50;
+                minTro = rookie1;
                 maxTro = rookie2-1;
             }
             else if(myPvpData.trophy >= rookie2 && myPvpData.trophy < rookie3)
