@@ -82,7 +82,7 @@ namespace Quanenex
 		[HideInInspector]
 		private bool ableToAttack = true;
 		public bool _isFountain;
-		int temptation;
+		int minedGold;
 
 		[Header("User Interface")]
 		public Image HealthBar;
@@ -893,17 +893,17 @@ namespace Quanenex
 			Anim.SetTrigger("attack");
 			if (attackDelay <= 0)
 			{
-				temptation = (int)damage;
+				minedGold = (int)damage;
 				if (isHero)
 				{
 					flipArt(BM.BattleMining.teamMiningPos[idlePosID].miningPosition);
-					BM.BattleInven.AddGold(temptation);
-					BM.BattleMining.showGoldMiner(idlePosID, true, temptation);
+					BM.BattleInven.AddGold(minedGold);
+					BM.BattleMining.showGoldMiner(idlePosID, true, minedGold);
 				}
 				else
 				{
 					flipArt(BM.BattleMining.enemyMiningPos[idlePosID].miningPosition);
-					BM.EnemyAI.gold += temptation;
+					BM.EnemyAI.gold += minedGold;
 				}
 				attackDelay = atkSpeed;
 			}

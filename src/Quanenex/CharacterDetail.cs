@@ -88,7 +88,7 @@ namespace Quanenex {
             if (stats.Rank == CharacterRank.Jawara)
                 maxLevel = 5;
 
-            int bpCost = int.Parse (upgradeButtonLabel.text.ToString ());
+            int bpCost = int.Parse (upgradeButtonLabel.text);
             int lvl = GM.Resources.getCharacterInventoryLevel (stats.ID);
             int requireFrame = GM.Resources.getNextUpgradeFrame (stats.Rank, lvl);
 
@@ -115,7 +115,7 @@ namespace Quanenex {
         public void BuyFrame () {
 
             if (MataUang == JenisMataUang.BP) {
-                int value = int.Parse (buyFrameLabel.text.ToString ());
+                int value = int.Parse (buyFrameLabel.text);
                 if (GM.Inventory.BattlePoint >= value) {
                     GM.Resources.addCharacterInventoryFrameBuyTimes (stats.ID);
                     GM.Inventory.decreaseBP (value);
@@ -124,7 +124,7 @@ namespace Quanenex {
                     GM.Notif.ShowNotification (GM.Language.GetLocalizedText ("NotEBP"), 2f);
                 }
             } else {
-                int value = int.Parse (buyFrameLabel.text.ToString ());
+                int value = int.Parse (buyFrameLabel.text);
                 if (GM.Inventory.Gems >= value) {
                     GM.Resources.addCharacterInventoryFrameBuyTimes (stats.ID);
                     GM.Inventory.decreaseGems (value);
@@ -203,8 +203,7 @@ namespace Quanenex {
 
                 float newHealth = stats.Health;
                 for (int i = 1; i < lvl; i++) {
-                    float health = newHealth * stats.HealthMultiplier;
-                    newHealth += health;
+                    newHealth += newHealth * stats.HealthMultiplier;
                 }
                 healthLabel.text = Mathf.Round (newHealth).ToString ();
             }
@@ -213,8 +212,7 @@ namespace Quanenex {
             if (lvl > 1) {
                 float newDamage = stats.ActionValue;
                 for (int i = 1; i < lvl; i++) {
-                    float health = newDamage * stats.ActionValueMultiplier;
-                    newDamage += health;
+                    newDamage += newDamage * stats.ActionValueMultiplier;
                 }
                 damageLabel.text = Mathf.Round (newDamage).ToString ();
             }

@@ -19,34 +19,24 @@ namespace Quanenex
 
         public GameObject GetCharacter(string id)
         {
-            var thedata = CharacterPrefab.Find(c => c.GetComponent<CharacterBehavior>().GetStats().ID == id);
-            if (thedata == null)
-                return null;
-            else
-                return thedata;
+            return CharacterPrefab.Find(c => c.GetComponent<CharacterBehavior>().GetStats().ID == id);
         }
 
         public GameObject GetCharacterPVP(string id)
         {
-            var thedata = PVPEnemyPrefab.Find(c => c.GetComponent<CharacterBehavior>().GetStats().ID == id);
-            if (thedata == null)
-                return null;
-            else
-                return thedata;
+            return PVPEnemyPrefab.Find(c => c.GetComponent<CharacterBehavior>().GetStats().ID == id);
         }
 
         public void GetMinerName(string id, List<string> MinerIndex)
         {
             CharacterType type = CharacterType.Pilot;
-            string returnachara = null;
             var thedata = CharacterPrefab.Find(c => c.GetComponent<CharacterBehavior>().GetStats().ID == id);
             if (thedata != null)
             {
                 type = thedata.GetComponent<CharacterBehavior>().GetStats().Type;
                 if (type == CharacterType.Miner)
                 {
-                    returnachara = id;
-                    MinerIndex.Add(returnachara);
+                    MinerIndex.Add(id);
                 }
             }
         }
@@ -94,15 +84,13 @@ namespace Quanenex
         public void GetFighterName(string id, List<string> FighterIndex)
         {
             CharacterType type = CharacterType.Pilot;
-            string returnachara = null;
             var thedata = CharacterPrefab.Find(c => c.GetComponent<CharacterBehavior>().GetStats().ID == id);
             if (thedata != null)
             {
                 type = thedata.GetComponent<CharacterBehavior>().GetStats().Type;
                 if (type == CharacterType.Fighter)
                 {
-                    returnachara = id;
-                    FighterIndex.Add(returnachara);
+                    FighterIndex.Add(id);
                 }
             }
 

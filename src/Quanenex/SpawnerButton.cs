@@ -18,9 +18,9 @@ namespace Quanenex
 			cooldown = GM.Resources.getCooldown(CharacterToSpawn);
 			spawn = base.GetComponent<Button>();
 			icon = base.GetComponent<Image>();
-			cr =  GM.Resources.GetCharacterStats(id);
-			icon.sprite = cr.Icon;
-			labelGold.text = cr.CoinUsage.ToString();
+			stats =  GM.Resources.GetCharacterStats(id);
+			icon.sprite = stats.Icon;
+			labelGold.text = stats.CoinUsage.ToString();
 			// The level defaults to 1 when the card is not in myCard. If the ID appears more than
 			// once, the last match wins.
 			int fromMyCardData = 1;
@@ -47,7 +47,7 @@ namespace Quanenex
 			// failing check shows a notification.
 			if (BM.Spawn.heroCount + GM.Resources.getCharacterPopulationReq(CharacterToSpawn) <= BM.Spawn.MaxPeoplePerTeam)
 			{
-				if(BM.BattleInven.gold >=  cr.CoinUsage)
+				if(BM.BattleInven.gold >=  stats.CoinUsage)
 				{
 					if (GM.Resources.getCharacterJob(CharacterToSpawn) == CharacterType.Miner)
 					{
@@ -59,7 +59,7 @@ namespace Quanenex
 						BM.Spawn.curMinerHero++;
 					}
 					Cooldown.gameObject.SetActive(true);
-					BM.BattleInven.DecreaseGold(cr.CoinUsage);
+					BM.BattleInven.DecreaseGold(stats.CoinUsage);
 					// Each click adds one queue entry. SpawnerManager counts it down and
 					// decrements stack when it spawns.
 					var newStack = new teamStack(this, CharacterToSpawn);
@@ -86,7 +86,7 @@ namespace Quanenex
 		public void cancelStack()
 		{
 			stack--;
-			BM.BattleInven.AddGold(cr.CoinUsage);
+			BM.BattleInven.AddGold(stats.CoinUsage);
 			
 			for (int i = 0; i < BM.Spawn.TeamSpawnStack.Count; i++)
 			{
@@ -137,7 +137,7 @@ namespace Quanenex
 
 		public Button Cancel;
 
-		private CharacterStatsValue cr;
+		private CharacterStatsValue stats;
 		private int selectedIndex;
 	}
 }
