@@ -684,11 +684,11 @@ namespace Quanenex
 				// The bullet homes on the target's chest bone until it comes within 1 unit. If the
 				// target is gone or the list is empty, the loop ends and no damage is applied.
 				while (Targets.Count > 0 && Targets[0] != null &&
-				       Vector2.Distance(Bullet.transform.position, Targets[0].GetComponent<CharacterBehavior>().tulangDada.position) > 1.0f)
+				       Vector2.Distance(Bullet.transform.position, Targets[0].tulangDada.position) > 1.0f)
 				{
 					if (arahPeluruSesuaiTarget)
-						Bullet.transform.right = Targets[0].GetComponent<CharacterBehavior>().tulangDada.position - Bullet.transform.position;
-					Bullet.transform.position = Vector2.MoveTowards(Bullet.transform.position, Targets[0].GetComponent<CharacterBehavior>().tulangDada.position, BulletSpeed * Time.deltaTime);
+						Bullet.transform.right = Targets[0].tulangDada.position - Bullet.transform.position;
+					Bullet.transform.position = Vector2.MoveTowards(Bullet.transform.position, Targets[0].tulangDada.position, BulletSpeed * Time.deltaTime);
 					yield return null;
 
 				}
@@ -712,8 +712,8 @@ namespace Quanenex
 				{
 					// Damage is scaled by (1 - reduceDamage) and truncated to an int before being
 					// made negative. For example, damage 50 with reduceDamage 0.3 gives -35.
-					Targets[0].setHealth((int)(damage - damage * Targets[0].GetComponent<CharacterBehavior>().reduceDamage) * -1);
-					BM.Effect.ShowHitNormal(Targets[0].GetComponent<CharacterBehavior>().tulangDada.position);
+					Targets[0].setHealth((int)(damage - damage * Targets[0].reduceDamage) * -1);
+					BM.Effect.ShowHitNormal(Targets[0].tulangDada.position);
 				}
 			}
 			else
@@ -818,8 +818,8 @@ namespace Quanenex
 					if (Targets.Count > 0 && Targets[0] != null)
 					{
 						// A base hit ignores reduceDamage. A unit hit applies it.
-						Targets[0].setHealth((int)(damage - damage * Targets[0].GetComponent<CharacterBehavior>().reduceDamage) * -1);
-						BM.Effect.ShowHitNormal(Targets[0].GetComponent<CharacterBehavior>().tulangDada.position);
+						Targets[0].setHealth((int)(damage - damage * Targets[0].reduceDamage) * -1);
+						BM.Effect.ShowHitNormal(Targets[0].tulangDada.position);
 					}
 				}
 				else
@@ -843,9 +843,9 @@ namespace Quanenex
 							// one.
 							if (Targets[i] != null && Vector2.Distance(transform.position, Targets[i].transform.position) <= stopDistance)
 							{
-								Targets[i].setHealth((int)(damage - damage * Targets[i].GetComponent<CharacterBehavior>().reduceDamage) * -1);
-								BM.Effect.ShowHitGiant(Targets[i].GetComponent<CharacterBehavior>().tulangDada.position);
-								KnockBack(3, 5, Targets[i].transform, Targets[i].GetComponent<CharacterBehavior>().job);
+								Targets[i].setHealth((int)(damage - damage * Targets[i].reduceDamage) * -1);
+								BM.Effect.ShowHitGiant(Targets[i].tulangDada.position);
+								KnockBack(3, 5, Targets[i].transform, Targets[i].job);
 							}
 						}
 					}
@@ -1017,9 +1017,9 @@ namespace Quanenex
 				// at most once in Targets.
 				if (!Targets.Contains(col))
 				{
-					if (!col.GetComponent<CharacterBehavior>().isRetreat)
+					if (!col.isRetreat)
 					{
-						if (!col.GetComponent<CharacterBehavior>().isDead)
+						if (!col.isDead)
 						{
 							Targets.Add(col);
 						}

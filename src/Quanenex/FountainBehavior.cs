@@ -194,9 +194,9 @@ namespace Quanenex
                     // without dealing damage.
                     while (Targets.Count > 0 && Targets[0] != null &&
                            Vector2.Distance(Bullet[i].transform.position,
-                               Targets[0].GetComponent<CharacterBehavior>().tulangDada.position) > hitDistance)
+                               Targets[0].tulangDada.position) > hitDistance)
                     {
-                        theTarget = Targets[0].GetComponent<CharacterBehavior>().tulangDada.position;
+                        theTarget = Targets[0].tulangDada.position;
                         Bullet[i].transform.position =
                             Vector2.MoveTowards(Bullet[i].transform.position, theTarget, bulletSpeed * Time.deltaTime);
                         yield return null;
@@ -205,7 +205,7 @@ namespace Quanenex
 
                     if (Targets.Count > 0 && Targets[0] != null)
                     {
-                        Vector2 otherPos = Targets[0].GetComponent<CharacterBehavior>().tulangDada.position;
+                        Vector2 otherPos = Targets[0].tulangDada.position;
                         BM.Effect.ShowHitNormal(otherPos);
                         Targets[0].setHealth(-damage);
                     }
