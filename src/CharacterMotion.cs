@@ -4,7 +4,7 @@ public class CharacterMotion : MonoBehaviour
 {
 	private void Start()
 	{
-		this.animator = base.GetComponent<Animator>();
+		animator = GetComponent<Animator>();
 	}
 
 	/// <summary>
@@ -14,7 +14,7 @@ public class CharacterMotion : MonoBehaviour
 	private void Update()
 	{
 		float axis = Input.GetAxis("Horizontal");
-		Vector3 localEulerAngles = base.transform.localEulerAngles;
+		Vector3 localEulerAngles = transform.localEulerAngles;
 		if (axis < 0f)
 		{
 			localEulerAngles.y = 180f;
@@ -23,8 +23,8 @@ public class CharacterMotion : MonoBehaviour
 		{
 			localEulerAngles.y = 0f;
 		}
-		base.transform.localRotation = Quaternion.Euler(localEulerAngles);
-		this.animator.SetFloat("Forward", Mathf.Abs(axis));
+		transform.localRotation = Quaternion.Euler(localEulerAngles);
+		animator.SetFloat("Forward", Mathf.Abs(axis));
 	}
 
 	private Animator animator;

@@ -8,9 +8,9 @@ public class Follow : MonoBehaviour
 {
 	private void LateUpdate()
 	{
-		if (this.target)
+		if (target)
 		{
-			base.transform.position = this.target.position + this.offset;
+			transform.position = target.position + offset;
 		}
 	}
 

@@ -14,11 +14,11 @@ public class SoundTester : MonoBehaviour
 		/// </summary>
 		public void playSound(string name)
 		{
-			for (int i = 0; i < this.playerSound.Count; i++)
+			for (int i = 0; i < playerSound.Count; i++)
 			{
 		    	
-				if (this.playerSound[i] != null && this.playerSound[i].id.Contains(name)){
-					FindObjectOfType<AudioSource>().PlayOneShot(this.playerSound[i].sound);
+				if (playerSound[i] != null && playerSound[i].id.Contains(name)){
+					FindObjectOfType<AudioSource>().PlayOneShot(playerSound[i].sound);
 				}
 
 			}

@@ -16,8 +16,8 @@ namespace Quanenex
 			CharacterToSpawn = id;
 			canSpawn = true;
 			cooldown = GM.Resources.getCooldown(CharacterToSpawn);
-			spawn = base.GetComponent<Button>();
-			icon = base.GetComponent<Image>();
+			spawn = GetComponent<Button>();
+			icon = GetComponent<Image>();
 			stats =  GM.Resources.GetCharacterStats(id);
 			icon.sprite = stats.Icon;
 			labelGold.text = stats.CoinUsage.ToString();

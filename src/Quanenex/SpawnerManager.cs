@@ -113,14 +113,14 @@ namespace Quanenex
 		public void SpawnPasukan(string characterID)
 		{
 			// Integer Random.Range excludes the upper bound, so any spawn point can be picked.
-			randomIndexHero = UnityEngine.Random.Range(0, this.spawnPos.Length);
+			randomIndexHero = UnityEngine.Random.Range(0, spawnPos.Length);
 			GameObject _Karakter = GM.Resources.GetCharacter(characterID);
-			UnityEngine.Object.Instantiate<GameObject>(_Karakter, new Vector3(this.spawnPos[randomIndexHero].position.x, this.spawnPos[randomIndexHero].position.y, this.spawnPos[randomIndexHero].position.z), Quaternion.identity).GetComponent<CharacterBehavior>().isInitialized = true;
+			Instantiate(_Karakter, spawnPos[randomIndexHero].position, Quaternion.identity).GetComponent<CharacterBehavior>().isInitialized = true;
 		}
 
 		public void SpawnPasukanEnemy(string characterID)
 		{
-			randomIndexEnemy = UnityEngine.Random.RandomRange(0, this.spawnPosEnemy.Length);
+			randomIndexEnemy = UnityEngine.Random.RandomRange(0, spawnPosEnemy.Length);
 			GameObject _Karakter;
 			if(GM.Stages.currentStage.pvp)
 			{
@@ -129,7 +129,7 @@ namespace Quanenex
 			{
 				 _Karakter =GM.Resources.GetCharacter(characterID);
 			}
-			UnityEngine.Object.Instantiate<GameObject>(_Karakter, new Vector3(this.spawnPosEnemy[randomIndexEnemy].position.x, this.spawnPosEnemy[randomIndexEnemy].position.y, this.spawnPosEnemy[randomIndexEnemy].position.z), Quaternion.identity).GetComponent<CharacterBehavior>().isInitialized = true;
+			Instantiate(_Karakter, spawnPosEnemy[randomIndexEnemy].position, Quaternion.identity).GetComponent<CharacterBehavior>().isInitialized = true;
 		}
 		
 		/// <summary>

@@ -23,21 +23,21 @@ public class SplashManager : BaseClass
 	{
 		get
 		{
-			return File.Exists(this.SaveDataPath);
+			return File.Exists(SaveDataPath);
 		}
 	}
 
 	private void Start()
 	{
-		if (this.SaveDataCreated)
+		if (SaveDataCreated)
 		{
-			this.SceneName = "MENU";
+			SceneName = "MENU";
 		}
 		else
 		{
-			this.SceneName = "MENU";
+			SceneName = "MENU";
 		}
-		base.StartCoroutine(this.StartLoadingGameplay());
+		StartCoroutine(StartLoadingGameplay());
 	}
 
 	/// <summary>
@@ -46,14 +46,13 @@ public class SplashManager : BaseClass
 	/// </summary>
 	private IEnumerator StartLoadingGameplay()
 	{
-		yield return new WaitForSeconds(this.timer);
-		AsyncOperation async = SceneManager.LoadSceneAsync(this.SceneName);
+		yield return new WaitForSeconds(timer);
+		AsyncOperation async = SceneManager.LoadSceneAsync(SceneName);
 		yield return async;
-		this.TheCanvas.DOFade(0f, 4f).OnComplete(delegate()
+		TheCanvas.DOFade(0f, 4f).OnComplete(delegate
 		{
-			global::UnityEngine.Object.Destroy(base.gameObject);
+			Destroy(gameObject);
 		});
-		yield break;
 	}
 
 	public float timer;
