@@ -10,9 +10,6 @@ namespace Quanenex
 	{
 		public int Cost;
 	}
-}
-namespace Quanenex
-{
 
 	/// <summary>
 	/// For one Rank and MataUang, PembelianKe holds a list of Cost entries.
@@ -26,9 +23,6 @@ namespace Quanenex
 
 		public List<BeliFrameResourceListItem> PembelianKe = new List<BeliFrameResourceListItem>();
 	}
-}
-namespace Quanenex
-{
 
 	/// <summary>
 	/// Holds these tables, one per rank and currency pair.

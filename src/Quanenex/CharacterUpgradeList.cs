@@ -12,9 +12,6 @@ namespace Quanenex
 
 		public int FrameCost;
 	}
-}
-namespace Quanenex
-{
 
 	/// <summary>
 	/// One entry per rank. Level holds BattlePoinCost and FrameCost for each level.
@@ -26,9 +23,6 @@ namespace Quanenex
 
 		public List<CharacterUpgradeResourceItem> Level = new List<CharacterUpgradeResourceItem>();
 	}
-}
-namespace Quanenex
-{
 
 	public class CharacterUpgradeList : BaseClass
 	{

@@ -10,9 +10,6 @@ namespace Quanenex
 	{
 		public int EXP;
 	}
-}
-namespace Quanenex
-{
 
 	[Serializable]
 	public class Reward
@@ -23,9 +20,6 @@ namespace Quanenex
 
 		public int Gems;
 	}
-}
-namespace Quanenex
-{
 
 	[Serializable]
 	public class Upgrade
@@ -36,9 +30,6 @@ namespace Quanenex
 
 		public float GoldPerSecondBonus;
 	}
-}
-namespace Quanenex
-{
 
 	[Serializable]
 	public class PlayerLevelResourceItem
@@ -49,9 +40,6 @@ namespace Quanenex
 
 		public Upgrade UpgradeBonus;
 	}
-}
-namespace Quanenex
-{
 
 	/// <summary>
 	/// Each PlayerLevels entry holds the EXP required, the reward and the stat bonus for one player

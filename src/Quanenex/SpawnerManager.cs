@@ -24,9 +24,6 @@ namespace Quanenex
 
 		public string CharacterID;
 	}
-}
-namespace Quanenex
-{
 
 	public class SpawnerManager : BaseClass
 	{

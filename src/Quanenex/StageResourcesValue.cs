@@ -12,9 +12,6 @@ namespace Quanenex
 
         public int level;
     }
-}
-namespace Quanenex
-{
 
     /// <summary>
     /// Stage asset. When pvp is true, SpawnerManager takes enemy cards from pvpData and spawns
