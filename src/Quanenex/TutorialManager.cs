@@ -130,8 +130,6 @@ namespace Quanenex
 				// With autoClose, the step closes itself by acting as a click on its own ID.
 				tutorialClicked(tutorialID);
 			}
-		
-			yield break;
 		}
 
 		private void Update()
