@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Reflection;
 
 namespace Quanenex
 {
@@ -22,8 +21,7 @@ namespace Quanenex
 
         public void InvokeMethode(string methodName, Action action)
         {
-            MethodInfo methodInfo = GetType().GetMethod(methodName, BindingFlags.NonPublic | BindingFlags.Instance);
-            methodInfo.Invoke(this, action != null ? new object[] { action } : null);
+            UICallbackExtension.InvokeMethode(this, methodName, action);
         }
 
         void AddOnStartAction(Action action)
